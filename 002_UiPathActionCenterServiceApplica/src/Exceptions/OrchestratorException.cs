@@ -1,0 +1,9 @@
+using System;
+
+namespace UiPath.ActionCenterService.Application.Exceptions
+{
+    public class OrchestratorException : Exception
+    {
+        public OrchestratorException(string message) : base(message) { }
+    }
+}

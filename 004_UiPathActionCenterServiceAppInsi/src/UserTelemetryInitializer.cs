@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.ApplicationInsights.Channel;
+using Microsoft.ApplicationInsights.Extensibility;
+using Microsoft.ApplicationInsights.DataContracts;
+using System.Security.Claims;
+using System.Text.RegularExpressions;
+using System.Web;
+using UiPath.ActionCenterService.Core;
+
+namespace UiPath.ActionCenterService.AppInsightsConfiguration
+{
+    /// <summary>
+    /// Adds module, version, installation, tenant and user details to every telemetry item raised
+    /// during an HTTP request, and masks personal data in URLs and messages.
+    /// </summary>
+    public class UserTelemetryInitializer :ITelemetryInitializer
+
+    {
+        private readonly IHttpContextAccessor _httpContextAccessor;
+        private readonly IConfiguration _configuration;
+
+        public UserTelemetryInitializer(IHttpContextAccessor contextAccessor, IConfiguration configuration)
+        {
+            _httpContextAccessor = contextAccessor;
+            _configuration = configuration;
+        }
+
+        public void Initialize(ITelemetry telemetry)
+        {
+            var context = _httpContextAccessor.HttpContext;
+
+            // Telemetry raised outside a request, such as from background work, has no HTTP
+            // context and is left untouched.
+            if (context == null)
+            {
+                return;
+            }
+
+            // A missing header yields a null property value rather than an error.
+            telemetry.Context.GlobalProperties["Module"] = (string)context.Request.Headers["Module"];
+            telemetry.Context.GlobalProperties["SubModule"] = (string)context.Request.Headers["SubModule"];
+            telemetry.Context.GlobalProperties["ErrorCode"] = (string)context.Request.Headers["ErrorCode"];
+
+            telemetry.Context.GlobalProperties["ProductVersion"] = _configuration.GetValue<string>("ProductVersion");
+            telemetry.Context.GlobalProperties["ApplicationName"] = "UiPath.ActionCenter";
+            telemetry.Context.GlobalProperties["OrchestratorInstallationId"] = Environment.GetEnvironmentVariable("InstallationId");
+
+            //Mask query Params from action center
+            telemetry.RemoveQueryStringFromRequest(_configuration);
+            // Each masking step acts only on its own telemetry type, so all three can run on every
+            // item.
+            telemetry.RemoveQueryStringFromTrace(_configuration);
+            telemetry.RemoveQueryStringFromDependency(_configuration);
+
+            // Cloud instances take organization and tenant from internal headers; other
+            // installations take the tenant from the "prt_id" claim.
+            if (_configuration.GetValue<bool>("CloudInstance"))
+            {
+                telemetry.Context.GlobalProperties["CloudOrganizationId"] = (string)context.Request.Headers["X-UiPath-Internal-AccountId"];
+                telemetry.Context.GlobalProperties["CloudTenantId"] = (string)context.Request.Headers["X-UiPath-Internal-TenantId"];
+                telemetry.Context.GlobalProperties["ServerRegion"] = Environment.GetEnvironmentVariable(Constants.EnvironmentVariableRegionKey);
+                telemetry.Context.GlobalProperties["ClusterId"] = _configuration.GetValue<string>("ClusterId");
+                // Null when the user is unauthenticated or has no "sub" claim.
+                telemetry.Context.GlobalProperties["CloudUserId"] = context.User.FindFirst("sub")?.Value;
+            }
+            else
+            {
+                telemetry.Context.GlobalProperties["TenantId"] = context.User.FindFirst("prt_id")?.Value;
+                telemetry.Context.GlobalProperties["InstallationType"] = _configuration.GetValue<string>("InstallationType");
+                telemetry.Context.GlobalProperties["LocalUserId"] = context.User.FindFirst("sub")?.Value;
+            }
+        }
+    }
+
+    public static class UserTelemetryInitializerHelper
+    {
+        private static readonly string ActionCenterFilterUrlKey = "PIIUrl:ActionCenterUrl";
+        private static readonly string DuTaskUrlKey = "PIIUrl:DuUrl";
+        /// <summary>
+        /// Group 1 captures the quoted value after a sensitive field in an OData filter, in either
+        /// the "field,'value'" or "field eq 'value'" form, e.g. "Name eq 'Ann'" becomes "Name eq
+        /// ******".
+        /// </summary>
+        private static readonly Regex[] ACTION_CENTER_PATTERNS = new[] {
+                new Regex(@"(?:Surname|EmailAddress|UserName|Name|AssignedToUser/UserName|Address|Title|TaskCatalogName|Description),('[a-zA-Z0-9-_.\s%@,<>'+]+')", RegexOptions.IgnoreCase),
+                new Regex(@"(?:Surname|EmailAddress|UserName|Name|AssignedToUser/UserName|Address|Title|TaskCatalogName|Description) eq ('[a-zA-Z0-9-_.\s%@,<>'+]+')", RegexOptions.IgnoreCase)
+        };
+        private static readonly Regex EMAIL_PATTERN = new Regex(@"[a-zA-Z0-9+_.-]+@[a-zA-Z0-9.-]+\.[a-zA-Z]{2,4}", RegexOptions.IgnoreCase);
+        /// <summary>
+        /// Group 1 captures everything from "text=" up to the last "&amp;", e.g.
+        /// "text=abc&amp;p=1&amp;" becomes "text=******&amp;".
+        /// </summary>
+        public static readonly Regex[] DUTASKPATTERN = new[] {
+                new Regex(@"(?:text[=])(.+)&", RegexOptions.IgnoreCase),
+            };
+        private static readonly string QueryStringDelimeter = "?";
+        private static readonly string MASK = "******";
+        private static readonly string URI = "Uri";
+        private static readonly string QueryString = "QueryString";
+
+        public static void RemoveQueryStringFromDependency(this ITelemetry telemetry, IConfiguration configuration)
+        {
+            if (telemetry is DependencyTelemetry telemetryData && !string.IsNullOrEmpty(telemetryData.Data))
+            {
+                // Action Center masking runs before the DU check, which still tests the unmasked
+                // value, so both rules can apply to one item.
+                if (ContainsActionCenterUrlOrMessage(telemetryData.Data, configuration))
+                {
+                    telemetryData.Data = MaskUrlOrMessage(telemetryData.Data);
+                }
+
+                if (ContainsDuTaskUrlOrMessage(telemetryData.Data, configuration))
+                {
+                    telemetryData.Data = ReplaceAllPii(telemetryData.Data, DUTASKPATTERN);
+                }
+            }
+        }
+        public static void RemoveQueryStringFromRequest(this ITelemetry telemetry, IConfiguration configuration)
+        {
+            if (telemetry is RequestTelemetry telemetryData && telemetryData.Url != null && !string.IsNullOrEmpty(telemetryData.Url.AbsoluteUri))
+            {
+                string urlStr = telemetryData.Url.AbsoluteUri;
+
+                if (ContainsActionCenterUrlOrMessage(urlStr, configuration))
+                {
+                    // The masked text has been URL-decoded, so it must still parse as an absolute
+                    // URI or the Uri constructor throws.
+                    telemetryData.Url = new Uri(MaskUrlOrMessage(urlStr));
+                }
+
+                if (ContainsDuTaskUrlOrMessage(urlStr, configuration))
+                {
+                    // Starts again from the original URL, so this replaces any Action Center
+                    // masking applied just above.
+                    telemetryData.Url = new Uri(ReplaceAllPii(urlStr, DUTASKPATTERN));
+                }
+            }
+        }
+
+        public static void RemoveQueryStringFromTrace(this ITelemetry telemetry, IConfiguration configuration)
+        {
+            if (telemetry is TraceTelemetry telemetryData)
+            {
+                if (ContainsActionCenterUrlOrMessage(telemetryData.Message, configuration))
+                {
+                    telemetryData.Message = MaskUrlOrMessage(telemetryData.Message);
+
+                    // The query string is masked only when the message matched, because the
+                    // message carries the filter text.
+                    if (telemetryData.Properties.ContainsKey(QueryString) && !string.IsNullOrEmpty(telemetryData.Properties[QueryString]))
+                    {
+                        telemetryData.Properties[QueryString] = MaskUrlOrMessage(telemetryData.Properties[QueryString]);
+                    }
+                }
+
+                if (telemetryData.Properties.ContainsKey(URI) && !string.IsNullOrEmpty(telemetryData.Properties[URI]))
+                {
+                    string uriData = telemetryData.Properties[URI];
+                    if (ContainsActionCenterUrlOrMessage(uriData, configuration))
+                    {
+                        telemetryData.Properties[URI] = MaskUrlOrMessage(uriData);
+                        if (telemetryData.Properties.ContainsKey(QueryString) && !string.IsNullOrEmpty(telemetryData.Properties[QueryString]))
+                        {
+                            telemetryData.Properties[QueryString] = MaskUrlOrMessage(telemetryData.Properties[QueryString]);
+                        }
+                    }
+
+                    if (ContainsDuTaskUrlOrMessage(uriData, configuration))
+                    {
+                        // Built from the unmasked uriData, so this overwrites any Action Center
+                        // masking of the same property.
+                        telemetryData.Properties[URI] = ReplaceAllPii(uriData, DUTASKPATTERN);
+                        if (telemetryData.Properties.ContainsKey(QueryString) && !string.IsNullOrEmpty(telemetryData.Properties[QueryString]))
+                        {
+                            telemetryData.Properties[QueryString] = ReplaceAllPii(telemetryData.Properties[QueryString], DUTASKPATTERN);
+                        }
+                    }
+                }
+
+                if (ContainsDuTaskUrlOrMessage(telemetryData.Message, configuration))
+                {
+                    telemetryData.Message = ReplaceAllPii(telemetryData.Message, DUTASKPATTERN);
+                    if (telemetryData.Properties.ContainsKey(QueryString) && !string.IsNullOrEmpty(telemetryData.Properties[QueryString]))
+                    {
+                        telemetryData.Properties[QueryString] = ReplaceAllPii(telemetryData.Properties[QueryString], DUTASKPATTERN);
+                    }
+                }
+            }
+
+        }
+        /// <summary>
+        /// Only text containing an OData "$filter" is masked; other text is returned unchanged.
+        /// </summary>
+        public static string MaskUrlOrMessage(string urlOrMessage)
+        {
+            if (IsFilterQueryParameter(urlOrMessage))
+            {
+                return ReplaceAllPii(urlOrMessage, ACTION_CENTER_PATTERNS, EMAIL_PATTERN);
+            }
+
+            return urlOrMessage;
+        }
+
+        private static bool ContainsActionCenterUrlOrMessage(string UrlOrMessage, IConfiguration configuration)
+        {
+            var urls = configuration.GetSection(ActionCenterFilterUrlKey).Get<List<string>>();
+            // A missing or empty URL list in configuration turns masking off. The match is a
+            // case-sensitive substring test.
+            return !string.IsNullOrEmpty(UrlOrMessage) && urls != null && urls.Any(filter => UrlOrMessage.Contains(filter));
+        }
+
+        private static bool ContainsDuTaskUrlOrMessage(string UrlOrMessage, IConfiguration configuration)
+        {
+            var urls = configuration.GetSection(DuTaskUrlKey).Get<List<string>>();
+            return !string.IsNullOrEmpty(UrlOrMessage) && urls != null && urls.Any(filter => UrlOrMessage.Contains(filter));
+        }
+
+        private static bool IsFilterQueryParameter(string queryparams)
+        {
+            return !string.IsNullOrEmpty(queryparams) && queryparams.Contains("$filter");
+        }
+
+        public static string ReplaceAllPii(string text, IEnumerable<Regex> patterns, Regex emailPattern = null)
+        {
+            if (!string.IsNullOrEmpty(text))
+            {
+                // Decoding first lets the patterns see quotes, spaces and "@" that arrive
+                // percent-encoded; the result stays decoded.
+                string decodedText = HttpUtility.UrlDecode(text);
+                foreach (var regex in patterns)
+                {
+                    decodedText = regex.Replace(decodedText,
+                        match => !string.IsNullOrEmpty(match.Groups[1].Value)
+                            ? match.Value.Replace(match.Groups[1].Value, MASK)
+                            : match.Value);
+                }
+                if (emailPattern != null)
+                {
+                    // E-mail addresses are masked anywhere in the text, not only inside filter
+                    // values.
+                    decodedText = emailPattern.Replace(decodedText, MASK);
+                }
+                return decodedText;
+            }
+            // Only null or empty text gets here, so it is returned unchanged.
+            return string.IsNullOrEmpty(text) ? text : text.Split(QueryStringDelimeter)[0];
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Filters;
+using Microsoft.Extensions.Configuration;
+using UiPath.ActionCenterService.Application.Exceptions;
+using UiPath.ActionCenterService.Core;
+
+namespace UiPath.ActionCenterService.Web.Attributes;
+
+/// <summary>
+/// On cloud instances it rejects requests whose ServiceUrl does not point at the configured
+/// platform host, keeping the proxy from calling arbitrary addresses.
+/// </summary>
+public class ValidateRequestAttribute : Attribute, IActionFilter
+{
+    private readonly string[] _expectedHeaders =
+    [
+        "ServiceUrl",
+        "FeatureName",
+    ];
+
+    public ValidateRequestAttribute()
+    {
+    }
+
+    private bool ValidateServiceUrlForCloud(string serviceUrlHeaderValue, string platformUrl)
+    {
+        try
+        {
+            return new Uri(serviceUrlHeaderValue).GetLeftPart(UriPartial.Authority).ToLower() == platformUrl;
+
+        }
+        catch (UriFormatException)
+        {
+            // Relative or malformed addresses count as not matching rather than raising an error.
+            return false;
+        }
+    }
+
+    public void OnActionExecuted(ActionExecutedContext context)
+    {
+    }
+
+    public void OnActionExecuting(ActionExecutingContext context)
+    {
+        var iConfiguration = (IConfiguration)context.HttpContext.RequestServices.GetService(typeof(IConfiguration));
+        var isCloudInstance = iConfiguration.GetValue<bool>("CloudInstance");
+        if (!isCloudInstance) return;
+
+        string serviceUrlHeaderValue = context.HttpContext.Request?.Headers["ServiceUrl"].ToString();
+
+        // A blank value is treated as missing and gives a 400 before any URL parsing.
+        if (string.IsNullOrWhiteSpace(serviceUrlHeaderValue))
+        {
+            throw new BadRequestException(ErrorCode.BadRequest,
+                string.Format("Header {0} is missing from the request", "ServiceUrl"));
+        }
+
+        if (!ValidateServiceUrlForCloud(serviceUrlHeaderValue, iConfiguration.GetValue<string>("PlatformUrl")))
+        {
+            throw new BadRequestException(ErrorCode.InvalidHeader, string.Format("Header {0} is Invalid", "ServiceUrl"));
+        }
+    }
+}

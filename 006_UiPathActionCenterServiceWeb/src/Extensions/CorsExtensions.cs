@@ -1,0 +1,22 @@
+using System.Linq;
+using Microsoft.AspNetCore.Cors.Infrastructure;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace UiPath.ActionCenterService.Web.Extensions
+{
+    public static class CorsExtensions
+    {
+        public static IServiceCollection AddCustomCors(this IServiceCollection services, IConfiguration configuration)
+        {
+            // AcceptedRootUrls is a comma-separated list of origins, and empty entries are
+            // dropped. Entries are not trimmed, so spaces after commas stay part of the origin.
+            var origins = configuration.GetValue<string>("AcceptedRootUrls")?.Split(',', System.StringSplitOptions.RemoveEmptyEntries);
+
+            return services.AddCors(options =>
+            {
+                options.AddDefaultPolicy(builder => builder.SetIsOriginAllowedToAllowWildcardSubdomains().WithOrigins(origins?.ToArray()).AllowAnyHeader().AllowAnyMethod().AllowCredentials());
+            });
+        }
+    }
+}
