@@ -70,6 +70,9 @@ namespace UiPath.ActionCenterService.Web
                 .AddJwtBearer(options =>
                 {
                     options.Authority = Configuration.GetValue<string>("IDPUrl");
+                    // Claims keep their token names ("sub", "email"), which is how the middleware,
+                    // telemetry and CreateTokenClaims read them.
+                    options.MapInboundClaims = false;
                     options.TokenValidationParameters = new TokenValidationParameters
                     {
                         ValidateIssuer = true,
@@ -102,13 +105,13 @@ namespace UiPath.ActionCenterService.Web
 
                             if (string.IsNullOrEmpty(context.Token))
                             {
-                                // Every request path starts with the "/" segment, so this check
-                                // always passes and a missing token never throws here; the request
-                                // falls through to the challenge instead.
+                                // Only the root path "/" starts with the "/" segment, so any other
+                                // path without a token throws here and is answered by
+                                // OnAuthenticationFailed with the JSON 401 body.
                                 if (!context.HttpContext.Request.Path.StartsWithSegments("/"))
                                 {
                                     throw new UnauthorizedException(
-                                        ErrorCode.UserIdentityNotAuthenticated,
+                                        ErrorCode.AuthenticationFailed,
                                         "User is unauthenticated. No authorization token was found");
                                 }
                             }
@@ -188,11 +191,11 @@ namespace UiPath.ActionCenterService.Web
         {
             return new TokenClaimsDto
             (
-                principal.FindFirstValue(ClaimTypes.NameIdentifier),
+                principal.FindFirstValue("sub"),
                 principal.FindFirstValue("prt_id"),
                 principal.FindFirstValue("first_name"),
                 principal.FindFirstValue("last_name"),
-                principal.FindFirstValue(ClaimTypes.Email)
+                principal.FindFirstValue("email")
             );
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
-using UiPath.ActionCenterService.Application.Extensions;
 using UiPath.ActionCenterService.Application.Interfaces;
 using UiPath.ActionCenterService.Application.Providers.FeatureFlag.Interfaces;
 using UiPath.ActionCenterService.Core.Dto;

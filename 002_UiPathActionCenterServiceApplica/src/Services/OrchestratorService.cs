@@ -93,7 +93,7 @@ namespace UiPath.ActionCenterService.Application.Services
             }
             catch (Exception)
             {
-                throw new BadRequestException(ErrorCode.BAD_REQUEST_GENERIC_INVALID_HEADER, string.Format("Header {0} is Invalid", "ServiceUrl"));
+                throw new BadRequestException(ErrorCode.InvalidHeader, string.Format("Header {0} is Invalid", "ServiceUrl"));
             }
         }
     }

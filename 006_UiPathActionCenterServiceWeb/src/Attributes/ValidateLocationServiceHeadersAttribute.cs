@@ -65,7 +65,7 @@ public class ValidateLocationServiceHeadersAttribute : Attribute, IActionFilter
             // request.
             if (!context.HttpContext.Request.Headers.ContainsKey(expectedHeader))
             {
-                throw new BadRequestException(ErrorCode.BadRequest,
+                throw new BadRequestException(ErrorCode.HeaderMissing,
                     string.Format("Header {0} is missing from the request", expectedHeader));
             }
         }

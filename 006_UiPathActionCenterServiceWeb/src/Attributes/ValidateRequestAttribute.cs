@@ -52,7 +52,7 @@ public class ValidateRequestAttribute : Attribute, IActionFilter
         // A blank value is treated as missing and gives a 400 before any URL parsing.
         if (string.IsNullOrWhiteSpace(serviceUrlHeaderValue))
         {
-            throw new BadRequestException(ErrorCode.BadRequest,
+            throw new BadRequestException(ErrorCode.HeaderMissing,
                 string.Format("Header {0} is missing from the request", "ServiceUrl"));
         }
 

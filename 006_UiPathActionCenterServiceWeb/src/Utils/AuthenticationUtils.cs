@@ -23,7 +23,7 @@ namespace UiPath.ActionCenterService.Web.Utils
                 || exception is ArgumentException)
             {
                 response = ExceptionUtils.GetExceptionResponse(new UnauthorizedException(
-                    ErrorCode.UserIdentityNotAuthenticated,
+                    ErrorCode.AuthenticationFailed,
                     "User is unauthenticated. Invalid authorization token"));
             }
             else
@@ -50,7 +50,7 @@ namespace UiPath.ActionCenterService.Web.Utils
                 if (string.IsNullOrEmpty(headerAccountId))
                 {
                     throw new InvalidAccountException(
-                        ErrorCode.AccountIdHeaderIsMissing,
+                        ErrorCode.AccountIdHeaderMissing,
                         "Account Id header is missing from request");
                 }
 

@@ -11,7 +11,7 @@ namespace UiPath.ActionCenterService.Web.Utils
         /// Maps an exception to the API error body plus an HTTP status; any type not listed falls
         /// through to 500.
         /// </summary>
-        public static ExceptionResponse GetExceptionResponse(Exception exception)
+        public static ExceptionResponse GetExceptionResponse(this Exception exception)
         {
             // The error body is built the same way for every exception type; only the status code
             // depends on the switch.

@@ -9,7 +9,6 @@ using UiPath.ActionCenterService.Application.Services;
 using UiPath.ActionCenterService.Core.Dto;
 using UiPath.ActionCenterService.LaunchDarkly.Exceptions;
 using UiPath.ActionCenterService.LaunchDarkly.Interfaces;
-using UiPath.ActionCenterService.LaunchDarkly.Wrappers;
 
 namespace UiPath.ActionCenterService.Application.Providers.FeatureFlag
 {
@@ -32,7 +31,8 @@ namespace UiPath.ActionCenterService.Application.Providers.FeatureFlag
             var featureFlags = new List<FeatureFlagDto>();
             var user = CreateLaunchDarklyUser(locationServiceHeaders, tokenClaims);
 
-            var groupConfig = featureConfig.Select(gfc => gfc).Where(gfc =>
+            // A null group name selects the features of every group.
+            var groupConfig = featureConfig.Select(gfc => gfc).Where(gfc => groupName == null ||
                 gfc.Value.GroupName.Equals(groupName, StringComparison.InvariantCultureIgnoreCase)).ToDictionary(gfc => gfc.Key, gfc => gfc.Value);
 
             var launchDarklyFeatureStates = groupConfig.Select(gfc => gfc.Value.LaunchdarklySdkKey).Where(ldKey => !string.IsNullOrWhiteSpace(ldKey)).Distinct().Where(ldKey => !string.IsNullOrWhiteSpace(ldKey)).ToDictionary(ldKey => ldKey, ldKey => _launchDarklyProvider.GetLDClient(ldKey)?.AllFlagsState(user));
