@@ -1,6 +1,8 @@
 using System;
 using System.Text.Json;
 using System.Text.Json.Serialization;
+using UiPath.DocumentProcessing.Contracts.Extensions;
+using UiPath.SmartData.BusinessRules.Wasm.Converters;
 
 namespace UiPath.DocumentProcessing.Contracts;
 
@@ -27,9 +29,17 @@ internal static class SerializationHelper
             throw new ArgumentNullException(nameof(jsonString));
         }
 
+        // The result types have no setters for JSON, so their converters read them.
         var options = new JsonSerializerOptions
         {
-            Converters = { new JsonStringEnumConverter() },
+            Converters =
+            {
+                new JsonStringEnumConverter(),
+                new ResultsDataPointJsonConverter(),
+                new ResultsDerivedFieldJsonConverter(),
+                new ResultsTableCellJsonConverter(),
+                new ResultsTableJsonConverter(),
+            },
         };
 
         return JsonSerializer.Deserialize<T>(jsonString, options);

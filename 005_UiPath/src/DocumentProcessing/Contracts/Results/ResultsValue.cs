@@ -12,7 +12,7 @@ namespace UiPath.DocumentProcessing.Contracts.Results
     /// A single extracted value with its confidence scores, source reference and derived fields;
     /// the obsolete composed-field form also carries nested components.
     /// </summary>
-    public sealed class ResultsValue
+    public sealed partial class ResultsValue
     {
         private const string ObsoleteComposedFieldsMessage = "The Components (subfields) property is obsolete and is going to be deprecated in the future";
         internal const string ObsoleteTablesMessage = "Tables represented as composed fields are obsolete and support for this format is going to be deprecated in the future";
@@ -250,68 +250,5 @@ namespace UiPath.DocumentProcessing.Contracts.Results
         /// Not set by any constructor, so it keeps the enum default unless assigned afterwards.
         /// </summary>
         public TextType TextType { get; set; }
-
-        /// <summary>
-        /// Creates a table <see cref="ResultsValue"/>
-        /// </summary>
-        /// <param name="tableField">The table field the value is for</param>
-        /// <param name="headerCells">The table header cells</param>
-        /// <param name="bodyCells">The table body cells</param>
-        /// <param name="confidence">The confidence</param>
-        /// <param name="ocrConfidence">The OCR confidence</param>
-        /// <returns>The table <see cref="ResultsValue"/></returns>
-        [Obsolete(ObsoleteTablesMessage)]
-        public static ResultsValue CreateTableValue(Field tableField, IEnumerable<ResultsDataPoint> headerCells, IEnumerable<IEnumerable<ResultsDataPoint>> bodyCells, float confidence, float ocrConfidence) =>
-            TableFieldHelper.CreateTableValue(tableField, headerCells, bodyCells, confidence, ocrConfidence);
-
-        /// <summary>
-        /// Creates a table <see cref="ResultsValue"/>
-        /// </summary>
-        /// <param name="tableField">The table field the value is for</param>
-        /// <param name="headerValue">The header values</param>
-        /// <param name="bodyValues">The body values</param>
-        /// <param name="confidence">The confidence</param>
-        /// <param name="ocrConfidence">The OCR confidence</param>
-        /// <returns>The table <see cref="ResultsValue"/></returns>
-        [Obsolete(ObsoleteTablesMessage)]
-        public static ResultsValue CreateTableValue(Field tableField, ResultsValue headerValue, IEnumerable<ResultsValue> bodyValues, float confidence, float ocrConfidence) =>
-            TableFieldHelper.CreateTableValue(tableField, headerValue, bodyValues, confidence, ocrConfidence);
-
-        /// <summary>
-        /// Create a result value with no reference to <paramref name="newValue"/>
-        /// </summary>
-        /// <param name="newValue">The new value</param>
-        /// <param name="confidence">The confidence</param>
-        /// <param name="ocrConfidence">The OCR confidence</param>
-        /// <returns>The <see cref="ResultsValue"/></returns>
-        public static ResultsValue CreateWithNoReference(string newValue, float confidence, float ocrConfidence) =>
-            ResultsValueFactory.CreateWithNoReference(newValue, confidence, ocrConfidence);
-
-        /// <summary>
-        /// Create a result value with custom area reference to the <paramref name="newValue"/>
-        /// </summary>
-        /// <param name="newValue">The new value</param>
-        /// <param name="pageIndex">The page index</param>
-        /// <param name="area">The value that defines top-left and bottom-right points of the estimated content area. Should be a normalized value between 0 - 1</param>
-        /// <param name="confidence">The confidence of the estimated content area</param>
-        /// <param name="ocrConfidence">The confidence of the verified content area</param>
-        /// <param name="document">The document from where the result was generated</param>
-        /// <param name="textType">The text type of the result</param>
-        /// <returns>The <see cref="ResultsValue"/></returns>
-        public static ResultsValue CreateWithCustomAreaReference(string newValue, int pageIndex, Box area, float confidence, float ocrConfidence, Document? document, TextType textType) =>
-            ResultsValueFactory.CreateWithCustomAreaReference(newValue, pageIndex, area, confidence, ocrConfidence, document, textType);
-
-        /// <summary>
-        /// Create a result value with words reference to the <paramref name="newValue"/>
-        /// </summary>
-        /// <param name="newValue">The new value</param>
-        /// <param name="pageIndex">The page index</param>
-        /// <param name="area">The value that defines top-left and bottom-right points of the estimated content area. Should be a normalized value between 0 - 1</param>
-        /// <param name="confidence">The confidence of the estimated content area</param>
-        /// <param name="ocrConfidence">The confidence of the verified content area</param>
-        /// <param name="document">The document from where the result was generated</param>
-        /// <returns>The <see cref="ResultsValue"/></returns>
-        public static ResultsValue CreateWithWordsReference(string newValue, int pageIndex, Box area, float confidence, float ocrConfidence, Document? document) =>
-            ResultsValueFactory.CreateWithWordsReference(newValue, pageIndex, area, confidence, ocrConfidence, document);
     }
 }
