@@ -33,7 +33,7 @@ namespace ActionCenterService.Tests;
 /// The service as Startup joins it, with only the host's parts replaced: the identity server's
 /// signing key, the outside servers behind the HttpClients, and the telemetry channel.
 /// </summary>
-public sealed class ServiceFactory : WebApplicationFactory<Program>
+public class ServiceFactory : WebApplicationFactory<Program>
 {
     public const string IdpUrl = "https://idp.test/identity_";
     public const string ServiceUrl = "http://upstream.test";
@@ -46,7 +46,7 @@ public sealed class ServiceFactory : WebApplicationFactory<Program>
     {
     }
 
-    internal ServiceFactory(Dictionary<string, string> settings)
+    protected ServiceFactory(Dictionary<string, string> settings)
     {
         _settings = new Dictionary<string, string>
         {
