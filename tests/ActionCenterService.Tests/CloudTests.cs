@@ -18,7 +18,7 @@ public sealed class CloudServiceFactory : ServiceFactory
     public CloudServiceFactory()
         : base(new Dictionary<string, string> { ["CloudInstance"] = "true", ["LaunchDarklySdkKey:ActionCenter"] = "sdk-test" })
     {
-        var flags = Path.Combine(Path.GetTempPath(), $"flags-{Guid.NewGuid()}.json");
+        var flags = Path.Combine(AppContext.BaseDirectory, "flags.json");
         File.WriteAllText(flags, "{\"sdk-test\":{\"bulk-complete\":true,\"task-reassign\":false}}");
         Environment.SetEnvironmentVariable("LAUNCHDARKLY_FLAGS_FILE", flags);
     }

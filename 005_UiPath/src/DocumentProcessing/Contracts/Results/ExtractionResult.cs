@@ -21,7 +21,7 @@ public class ExtractionResult
     {
         var dataPoint = ResultsDocument.Fields?.FirstOrDefault(f => f.FieldId == fieldId);
         return dataPoint?.Values?
-            .Select(v => new SimpleFieldValue(v.Value, v.UnformattedValue, null, v.Confidence, v.OcrConfidence))
+            .Select(ToSimpleFieldValue)
             .ToArray() ?? Array.Empty<SimpleFieldValue>();
     }
 
@@ -51,9 +51,11 @@ public class ExtractionResult
             {
                 var column = tableValue.GetColumnInfo(cell.ColumnIndex);
                 var value = cell.Values?.FirstOrDefault();
-                return new TableFieldValue(column.FieldId, column.FieldName,
-                    value == null ? SimpleFieldValue.Empty : new SimpleFieldValue(value.Value, value.UnformattedValue, null, value.Confidence, value.OcrConfidence));
+                return new TableFieldValue(column.FieldId, column.FieldName, value == null ? SimpleFieldValue.Empty : ToSimpleFieldValue(value));
             }).ToArray())
             .ToArray();
     }
+
+    private static SimpleFieldValue ToSimpleFieldValue(ResultsValue value) =>
+        new(value.Value, value.UnformattedValue, null, value.Confidence, value.OcrConfidence);
 }
