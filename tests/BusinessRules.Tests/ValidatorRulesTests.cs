@@ -1,5 +1,11 @@
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Xml;
+using System.Xml.Serialization;
+using UiPath.DocumentProcessing.Contracts;
+using UiPath.DocumentProcessing.Contracts.Results;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -37,7 +43,7 @@ public class ValidatorRulesTests
     [InlineData("StartsWith", ",\"Expression\":\"INV\"", "INV-1", "X-INV")]
     [InlineData("EndsWith", ",\"Expression\":\"Ltd\"", "Acme Ltd", "Ltd Acme")]
     [InlineData("FixedLength", ",\"Expression\":\"4\"", "1234", "123")]
-    [InlineData("IsNumeric", "", "12.5", "twelve")]
+    [InlineData("IsNumeric", "", "12.5", "12 apples")]
     [InlineData("IsDate", "", "2026-12-13", "not a date")]
     [InlineData("IsEmail", "", "ann@example.com", "ann@example")]
     [InlineData("Contains", ",\"Expression\":\"@\"", "a@b", "ab")]
@@ -116,6 +122,46 @@ public class ValidatorRulesTests
         var values = string.Join(",", Values("Total", total), Values("Net", "9"), Values("Tax", "3"), Values("Fee", "1"));
 
         Assert.Equal(expected, Summary(Validate(fields + ",{\"FieldId\":\"Net\"},{\"FieldId\":\"Tax\"},{\"FieldId\":\"Fee\"}", values, Rows).Last()));
+    }
+
+    [Fact]
+    public void ExtractionResultJson_ReadsEachObjectOnItsOwnAndSkipsUnknownValues()
+    {
+        var result = SerializationHelper.Deserialize<ExtractionResult>("""
+            {"ResultsDocument":{"Fields":[{"FieldId":"F","Extra":{"FieldId":"nested"},"Values":[{"Value":"1.5",
+              "DerivedFields":[{"FieldId":"Value","Value":1.5},{"Value":"2"}]}]}],
+             "Tables":[{"FieldId":"A","FieldName":"Table A","Values":[{"NumberOfRows":2,"ColumnInfo":[{"FieldId":"C"}],"Cells":[{"RowIndex":0,"Values":[{"Value":"x"}]},{"RowIndex":1}]}]},{"FieldId":"B"}]}}
+            """).ResultsDocument;
+
+        Assert.Equal(("F", 1), (result.Fields.Single().FieldId, result.Fields.Single().Values.Length));
+        var derived = result.Fields.Single().Values.Single().DerivedFields;
+        Assert.Equal(new[] { ("Value", "1.5"), (null, "2") }, derived.Select(d => (d.FieldId, d.Value)));
+        Assert.Null(result.Tables[0].Values.Single().Cells[1].Values);
+        Assert.Null(result.Tables[1].FieldName);
+    }
+
+    [Fact]
+    public void BoxAndPolygonXml_UseInvariantNumbersAndAPolygonStopsAtItsOwnEndTag()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var box = (Box)new XmlSerializer(typeof(Box)).Deserialize(new StringReader("<Box Top=\"1.5\" Left=\"2\" Width=\"3\" Height=\"4\" />"));
+            var written = new StringWriter();
+            new XmlSerializer(typeof(Box)).Serialize(written, box);
+            Assert.Equal(1.5, box.Top);
+            Assert.Contains("Top=\"1.5\"", written.ToString());
+
+            using var reader = XmlReader.Create(new StringReader("<Areas><Area><PointF X=\"0.5\" Y=\"0\" /></Area><Area><PointF X=\"9\" Y=\"9\" /></Area></Areas>"));
+            reader.ReadToDescendant("Area");
+            var polygon = (Polygon)new XmlSerializer(typeof(Polygon), new XmlRootAttribute("Area")).Deserialize(reader);
+            Assert.Equal(new[] { 0.5f }, polygon.Points.Select(p => p.X));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

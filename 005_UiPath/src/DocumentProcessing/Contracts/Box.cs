@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text.Json.Serialization;
 using System.Xml;
 using System.Xml.Schema;
@@ -200,21 +201,21 @@ public struct Box : IEquatable<Box>, IXmlSerializable
     public void ReadXml(XmlReader reader)
     {
         // A missing attribute reads as 0; values are neither rounded nor checked, and parsing uses
-        // the current culture.
-        Top = Double.Parse(reader.GetAttribute("Top") ?? "0");
-        Left = Double.Parse(reader.GetAttribute("Left") ?? "0");
-        Width = Double.Parse(reader.GetAttribute("Width") ?? "0");
-        Height = Double.Parse(reader.GetAttribute("Height") ?? "0");
+        // the invariant culture, as writing does.
+        Top = Double.Parse(reader.GetAttribute("Top") ?? "0", CultureInfo.InvariantCulture);
+        Left = Double.Parse(reader.GetAttribute("Left") ?? "0", CultureInfo.InvariantCulture);
+        Width = Double.Parse(reader.GetAttribute("Width") ?? "0", CultureInfo.InvariantCulture);
+        Height = Double.Parse(reader.GetAttribute("Height") ?? "0", CultureInfo.InvariantCulture);
         // Moves the reader past this element so the caller continues at the next node.
         reader.Skip();
     }
 
     public void WriteXml(XmlWriter writer)
     {
-        writer.WriteAttributeString("Top", Top.ToString(PrecisionPreservingFormat));
-        writer.WriteAttributeString("Left", Left.ToString(PrecisionPreservingFormat));
-        writer.WriteAttributeString("Width", Width.ToString(PrecisionPreservingFormat));
-        writer.WriteAttributeString("Height", Height.ToString(PrecisionPreservingFormat));
+        writer.WriteAttributeString("Top", Top.ToString(PrecisionPreservingFormat, CultureInfo.InvariantCulture));
+        writer.WriteAttributeString("Left", Left.ToString(PrecisionPreservingFormat, CultureInfo.InvariantCulture));
+        writer.WriteAttributeString("Width", Width.ToString(PrecisionPreservingFormat, CultureInfo.InvariantCulture));
+        writer.WriteAttributeString("Height", Height.ToString(PrecisionPreservingFormat, CultureInfo.InvariantCulture));
     }
 
     #endregion

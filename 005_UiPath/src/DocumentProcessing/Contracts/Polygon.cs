@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Xml;
@@ -118,6 +119,7 @@ public class Polygon : IXmlSerializable
     public void ReadXml(XmlReader reader)
     {
         reader.MoveToContent();
+        var depth = reader.Depth;
 
         var points = new List<PointF>();
 
@@ -125,13 +127,14 @@ public class Polygon : IXmlSerializable
         {
             if (reader.NodeType == XmlNodeType.Element && reader.Name == nameof(PointF))
             {
-                var x = float.Parse(reader.GetAttribute("X") ?? "0");
-                var y = float.Parse(reader.GetAttribute("Y") ?? "0");
+                var x = float.Parse(reader.GetAttribute("X") ?? "0", CultureInfo.InvariantCulture);
+                var y = float.Parse(reader.GetAttribute("Y") ?? "0", CultureInfo.InvariantCulture);
                 points.Add(new PointF(x, y));
             }
 
-            // Stops at this polygon's closing tag so later elements are not consumed.
-            if (reader.NodeType == XmlNodeType.EndElement && reader.Name == nameof(Polygon))
+            // Stops at this polygon's closing tag, whatever its name, so later elements are not
+            // consumed.
+            if (reader.NodeType == XmlNodeType.EndElement && reader.Depth == depth)
             {
                 break;
             }
@@ -146,8 +149,8 @@ public class Polygon : IXmlSerializable
         foreach (var p in Points)
         {
             writer.WriteStartElement(nameof(PointF));
-            writer.WriteAttributeString("X", p.X.ToString(PrecisionPreservingFormat));
-            writer.WriteAttributeString("Y", p.Y.ToString(PrecisionPreservingFormat));
+            writer.WriteAttributeString("X", p.X.ToString(PrecisionPreservingFormat, CultureInfo.InvariantCulture));
+            writer.WriteAttributeString("Y", p.Y.ToString(PrecisionPreservingFormat, CultureInfo.InvariantCulture));
             writer.WriteEndElement();
         }
     }

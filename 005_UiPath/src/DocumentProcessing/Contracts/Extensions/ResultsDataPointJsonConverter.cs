@@ -31,7 +31,7 @@ namespace UiPath.DocumentProcessing.Contracts.Extensions
             while (reader.Read())
             {
                 // The first EndObject returns the data point; nested objects never reach here
-                // because Values is read by the serializer as a whole.
+                // because Values is read by the serializer as a whole and other values are skipped.
                 if (reader.TokenType == JsonTokenType.EndObject)
                 {
                     return new ResultsDataPoint(fieldId, fieldName, fieldType, dataSource, values, dataVersion)
@@ -42,7 +42,7 @@ namespace UiPath.DocumentProcessing.Contracts.Extensions
 
                 if (reader.TokenType != JsonTokenType.PropertyName)
                 {
-                    throw new JsonException($"Expected PropertyName token [{reader.TokenType}] {fieldId} - {fieldName} - {fieldType} - {dataSource} - {JsonSerializer.Serialize(values)} - {dataVersion} - {operatorConfirmed} = {reader.GetDouble()}");
+                    throw new JsonException($"Expected PropertyName token [{reader.TokenType}] {fieldId} - {fieldName} - {fieldType} - {dataSource} - {JsonSerializer.Serialize(values)} - {dataVersion} - {operatorConfirmed} = {(reader.TokenType == JsonTokenType.Number ? reader.GetDouble() : (double?)null)}");
                 }
 
                 var propertyName = reader.GetString();
@@ -73,9 +73,10 @@ namespace UiPath.DocumentProcessing.Contracts.Extensions
                         break;
                     case "OperatorConfirmed":
                         operatorConfirmed = reader.GetBoolean();
-                        // Unknown property names hit no case, and only a simple value is skipped
-                        // this way; an unknown object or array would be read as more properties
-                        // and fail.
+                        break;
+                    default:
+                        // An unknown property's value is skipped whole, objects and arrays included.
+                        reader.Skip();
                         break;
                 }
             }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using UiPath.DocumentProcessing.Contracts.Results;
@@ -9,15 +10,11 @@ namespace UiPath.SmartData.BusinessRules.Wasm.Converters;
 /// </summary>
 internal class ResultsDerivedFieldJsonConverter : JsonConverter<ResultsDerivedField>
 {
-    /// <summary>
-    /// These values live on the converter instance, so a property missing from one object keeps the
-    /// value from the previous object read by the same instance.
-    /// </summary>
-    private string fieldId;
-    private string value;
-
     public override ResultsDerivedField Read(ref Utf8JsonReader reader, System.Type typeToConvert, JsonSerializerOptions options)
     {
+        // Local to each read, so a property missing from one object stays unset.
+        string fieldId = null;
+        string value = null;
         while (reader.Read())
         {
             if (reader.TokenType == JsonTokenType.EndObject)
@@ -27,9 +24,8 @@ internal class ResultsDerivedFieldJsonConverter : JsonConverter<ResultsDerivedFi
 
             if (reader.TokenType != JsonTokenType.PropertyName)
             {
-                // GetDouble throws unless the token is a number, so any other non-property token
-                // raises that error instead of this message.
-                string doubleValueAsString = reader.GetDouble().ToString();
+                // Only a number token has a value to show here.
+                string doubleValueAsString = reader.TokenType == JsonTokenType.Number ? reader.GetDouble().ToString() : null;
                 throw new JsonException($"Expected PropertyName token [{reader.TokenType}] {fieldId} - {value} = {doubleValueAsString}");
             }
 
@@ -42,9 +38,12 @@ internal class ResultsDerivedFieldJsonConverter : JsonConverter<ResultsDerivedFi
                     fieldId = reader.GetString();
                     break;
                 case "Value":
-                    // A numeric Value must fit an Int32; a number such as 1.5 throws instead of
-                    // being read.
-                    value = reader.TokenType == JsonTokenType.Number ? reader.GetInt32().ToString() : reader.GetString();
+                    // A numeric Value, such as 42 or 1.5, is kept as its invariant text.
+                    value = reader.TokenType == JsonTokenType.Number ? reader.GetDecimal().ToString(CultureInfo.InvariantCulture) : reader.GetString();
+                    break;
+                default:
+                    // An unknown property's value is skipped whole, objects and arrays included.
+                    reader.Skip();
                     break;
             }
         }

@@ -10,20 +10,16 @@ namespace UiPath.SmartData.BusinessRules.Wasm.Converters;
 /// </summary>
 internal class ResultsTableCellJsonConverter : JsonConverter<ResultsTableCell>
 {
-    /// <summary>
-    /// State is kept on the instance between calls; a cell missing a property inherits it from the
-    /// previous cell read by the same converter.
-    /// </summary>
-    private bool isHeader;
-    private bool operatorConfirmed;
-    private int columnIndex;
-    private int dataVersion;
-    private int rowIndex;
-    private ResultsDataSource dataSource;
-    private ResultsValue[] values;
-
     public override ResultsTableCell Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
     {
+        // Local to each read, so a cell missing a property gets its default.
+        bool isHeader = false;
+        bool operatorConfirmed = false;
+        int columnIndex = 0;
+        int dataVersion = 0;
+        int rowIndex = 0;
+        ResultsDataSource dataSource = default;
+        ResultsValue[] values = null;
         while (reader.Read())
         {
             if (reader.TokenType == JsonTokenType.EndObject)
@@ -33,9 +29,8 @@ internal class ResultsTableCellJsonConverter : JsonConverter<ResultsTableCell>
 
             if (reader.TokenType != JsonTokenType.PropertyName)
             {
-                // GetDouble throws for non-number tokens, so only numeric tokens reach the message
-                // built below.
-                string doubleValueAsString = reader.GetDouble().ToString();
+                // Only a number token has a value to show here.
+                string doubleValueAsString = reader.TokenType == JsonTokenType.Number ? reader.GetDouble().ToString() : null;
                 throw new JsonException($"Expected PropertyName token [{reader.TokenType}] {values} - {rowIndex} - {columnIndex} - {isHeader} - {dataSource} - {dataVersion} - {operatorConfirmed} = {doubleValueAsString}");
             }
 
@@ -67,6 +62,10 @@ internal class ResultsTableCellJsonConverter : JsonConverter<ResultsTableCell>
                     break;
                 case nameof(ResultsTableCell.OperatorConfirmed):
                     operatorConfirmed = reader.GetBoolean();
+                    break;
+                default:
+                    // An unknown property's value is skipped whole, objects and arrays included.
+                    reader.Skip();
                     break;
             }
         }

@@ -10,18 +10,14 @@ namespace UiPath.SmartData.BusinessRules.Wasm.Converters;
 /// </summary>
 internal class ResultsTableJsonConverter : JsonConverter<ResultsTable>
 {
-    /// <summary>
-    /// These fields persist across Read calls, so absent properties carry over from the previous
-    /// table read by the same instance.
-    /// </summary>
-    private bool operatorConfirmed;
-    private int dataVersion;
-    private ResultsDataSource dataSource;
-    private ResultsTableValue[] values;
-    private string fieldId, fieldName;
-
     public override ResultsTable Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
     {
+        // Local to each read, so a table missing a property gets its default.
+        bool operatorConfirmed = false;
+        int dataVersion = 0;
+        ResultsDataSource dataSource = default;
+        ResultsTableValue[] values = null;
+        string fieldId = null, fieldName = null;
         while (reader.Read())
         {
             if (reader.TokenType == JsonTokenType.EndObject)
@@ -34,8 +30,8 @@ internal class ResultsTableJsonConverter : JsonConverter<ResultsTable>
 
             if (reader.TokenType != JsonTokenType.PropertyName)
             {
-                // GetDouble throws on non-numeric tokens before this exception is created.
-                string doubleValueAsString = reader.GetDouble().ToString();
+                // Only a number token has a value to show here.
+                string doubleValueAsString = reader.TokenType == JsonTokenType.Number ? reader.GetDouble().ToString() : null;
                 throw new JsonException($"Expected PropertyName token [{reader.TokenType}] {fieldId} - {fieldName} - {dataSource} - {values} - {dataVersion} - {operatorConfirmed} = {doubleValueAsString}");
             }
 
@@ -65,6 +61,10 @@ internal class ResultsTableJsonConverter : JsonConverter<ResultsTable>
                     break;
                 case nameof(ResultsTable.OperatorConfirmed):
                     operatorConfirmed = reader.GetBoolean();
+                    break;
+                default:
+                    // An unknown property's value is skipped whole, objects and arrays included.
+                    reader.Skip();
                     break;
             }
         }
