@@ -91,11 +91,11 @@ namespace UiPath.ActionCenterService.AppInsightsConfiguration
         };
         private static readonly Regex EMAIL_PATTERN = new Regex(@"[a-zA-Z0-9+_.-]+@[a-zA-Z0-9.-]+\.[a-zA-Z]{2,4}", RegexOptions.IgnoreCase);
         /// <summary>
-        /// Group 1 captures everything from "text=" up to the last "&amp;", e.g.
-        /// "text=abc&amp;p=1&amp;" becomes "text=******&amp;".
+        /// Group 1 captures everything from "text=" up to the last "&amp;", or to the end when no
+        /// "&amp;" follows, e.g. "text=abc&amp;p=1&amp;" becomes "text=******&amp;".
         /// </summary>
         public static readonly Regex[] DUTASKPATTERN = new[] {
-                new Regex(@"(?:text[=])(.+)&", RegexOptions.IgnoreCase),
+                new Regex(@"(?:text[=])(.+(?=&)|.+)", RegexOptions.IgnoreCase),
             };
         private static readonly string QueryStringDelimeter = "?";
         private static readonly string MASK = "******";
@@ -134,9 +134,8 @@ namespace UiPath.ActionCenterService.AppInsightsConfiguration
 
                 if (ContainsDuTaskUrlOrMessage(urlStr, configuration))
                 {
-                    // Starts again from the original URL, so this replaces any Action Center
-                    // masking applied just above.
-                    telemetryData.Url = new Uri(ReplaceAllPii(urlStr, DUTASKPATTERN));
+                    // Masks the URL as it stands, so any Action Center masking above is kept.
+                    telemetryData.Url = new Uri(ReplaceAllPii(telemetryData.Url.AbsoluteUri, DUTASKPATTERN));
                 }
             }
         }
@@ -171,9 +170,9 @@ namespace UiPath.ActionCenterService.AppInsightsConfiguration
 
                     if (ContainsDuTaskUrlOrMessage(uriData, configuration))
                     {
-                        // Built from the unmasked uriData, so this overwrites any Action Center
-                        // masking of the same property.
-                        telemetryData.Properties[URI] = ReplaceAllPii(uriData, DUTASKPATTERN);
+                        // Built from the property as it stands, so any Action Center masking of it
+                        // is kept.
+                        telemetryData.Properties[URI] = ReplaceAllPii(telemetryData.Properties[URI], DUTASKPATTERN);
                         if (telemetryData.Properties.ContainsKey(QueryString) && !string.IsNullOrEmpty(telemetryData.Properties[QueryString]))
                         {
                             telemetryData.Properties[QueryString] = ReplaceAllPii(telemetryData.Properties[QueryString], DUTASKPATTERN);

@@ -60,6 +60,13 @@ namespace LaunchDarkly.Sdk.Server
 
             return new FeatureFlagsState(values);
         }
+
+        /// <summary>
+        /// The flags are read once at construction, so there is no connection to close.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 
     public sealed class FeatureFlagsState
@@ -80,7 +87,7 @@ namespace LaunchDarkly.Sdk.Server
 
 namespace LaunchDarkly.Sdk.Server.Interfaces
 {
-    public interface ILdClient
+    public interface ILdClient : System.IDisposable
     {
         bool Initialized { get; }
 
@@ -107,6 +114,8 @@ namespace LaunchDarkly.Sdk
         }
 
         public bool AsBool => _value.ValueKind == JsonValueKind.True;
+
+        public bool IsNull => _value.ValueKind is JsonValueKind.Undefined or JsonValueKind.Null;
     }
 
     /// <summary>

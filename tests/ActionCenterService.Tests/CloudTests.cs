@@ -16,7 +16,13 @@ namespace ActionCenterService.Tests;
 public sealed class CloudServiceFactory : ServiceFactory
 {
     public CloudServiceFactory()
-        : base(new Dictionary<string, string> { ["CloudInstance"] = "true", ["LaunchDarklySdkKey:ActionCenter"] = "sdk-test" })
+        : base(new Dictionary<string, string>
+        {
+            ["CloudInstance"] = "true", ["LaunchDarklySdkKey:ActionCenter"] = "sdk-test", ["LaunchDarklySdkKey:Other"] = "sdk-not-in-the-file",
+            // Both default to true: Archive's flag is missing from the file, Other's client never initializes.
+            ["Features:Extra:Archive:FeatureFlagKey"] = "archive", ["Features:Extra:Archive:LaunchDarklyProjectName"] = "ActionCenter", ["Features:Extra:Archive:DefaultValue"] = "true",
+            ["Features:Extra:Thing:FeatureFlagKey"] = "thing", ["Features:Extra:Thing:LaunchDarklyProjectName"] = "Other", ["Features:Extra:Thing:DefaultValue"] = "true",
+        })
     {
         var flags = Path.Combine(AppContext.BaseDirectory, "flags.json");
         File.WriteAllText(flags, "{\"sdk-test\":{\"bulk-complete\":true,\"task-reassign\":false}}");
@@ -47,8 +53,9 @@ public class CloudTests : IClassFixture<CloudServiceFactory>
 
         Assert.Equal("{\"isFeatureEnabled\":true}", await client.GetStringAsync("/Feature/isFeatureEnabled/BulkComplete"));
         Assert.Equal("{\"isFeatureEnabled\":false}", await client.GetStringAsync("/Feature/isFeatureEnabled/NoSuchFeature"));
-        Assert.Equal("BulkComplete=True,TaskReassign=False,BusinessRules=False,ProcessLaunch=True", Features(await client.GetStringAsync("/Feature/features")));
+        Assert.Equal("BulkComplete=True,TaskReassign=False,BusinessRules=False,Archive=True,Thing=True,ProcessLaunch=True", Features(await client.GetStringAsync("/Feature/features")));
         Assert.Equal("BulkComplete=True,TaskReassign=False", Features(await client.GetStringAsync("/Feature/features/Actions")));
+        Assert.Equal("Archive=True,Thing=True", Features(await client.GetStringAsync("/Feature/features/Extra")));
     }
 
     [Theory]

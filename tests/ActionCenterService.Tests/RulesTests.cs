@@ -6,6 +6,9 @@ using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Threading.Tasks;
+using LaunchDarkly.Sdk;
+using LaunchDarkly.Sdk.Server;
+using LaunchDarkly.Sdk.Server.Interfaces;
 using Microsoft.ApplicationInsights.Channel;
 using Microsoft.ApplicationInsights.DataContracts;
 using Microsoft.ApplicationInsights.Extensibility;
@@ -16,6 +19,8 @@ using UiPath.ActionCenterService.AppInsightsConfiguration;
 using UiPath.ActionCenterService.AppInsightsConfiguration.TelemetryProcessor;
 using UiPath.ActionCenterService.Application.Exceptions;
 using UiPath.ActionCenterService.Core;
+using UiPath.ActionCenterService.LaunchDarkly.Exceptions;
+using UiPath.ActionCenterService.LaunchDarkly.Providers;
 using UiPath.ActionCenterService.Web.Utils;
 using Xunit;
 
@@ -69,6 +74,35 @@ public class RulesTests : IClassFixture<ServiceFactory>
     }
 
     [Fact]
+    public void LaunchDarklyProvider_DisposesAClientThatDidNotInitializeInTime()
+    {
+        var provider = new UninitializedClientProvider(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["LdClientInitializationTime"] = "0" }).Build());
+
+        Assert.Throws<LaunchDarklyClientUninitializedException>(() => provider.GetLDClient("sdk-key"));
+        Assert.True(provider.Client.Disposed);
+    }
+
+    private sealed class UninitializedClientProvider(IConfiguration configuration) : LaunchDarklyProvider(configuration)
+    {
+        public UninitializedClient Client { get; } = new();
+
+        protected override ILdClient GetLDClientInstance(string key) => Client;
+    }
+
+    private sealed class UninitializedClient : ILdClient
+    {
+        public bool Disposed { get; private set; }
+
+        public bool Initialized => false;
+
+        public bool BoolVariation(string key, User user, bool defaultValue = false) => defaultValue;
+
+        public FeatureFlagsState AllFlagsState(User user) => null;
+
+        public void Dispose() => Disposed = true;
+    }
+
+    [Fact]
     public void ErrorBodies_CarryTheCodeOfABaseExceptionAndHideAnyOther()
     {
         var badRequest = new BadRequestException(ErrorCode.InvalidHeader, "Header ServiceUrl is Invalid").GetExceptionResponse();
@@ -104,14 +138,20 @@ public class RulesTests : IClassFixture<ServiceFactory>
         var filtered = new RequestTelemetry { Url = new Uri("http://h/odata/Tasks?$filter=Title eq 'Pay Ann'&$top=5&mail=ann@example.com") };
         var unfiltered = new RequestTelemetry { Url = new Uri("http://h/odata/Tasks?Title=ann@example.com") };
         var du = new TraceTelemetry("GET http://h/du/search?text=secret words&page=1&");
+        var both = new RequestTelemetry { Url = new Uri("http://h/odata/Tasks/du/?$filter=Title eq 'Pay Ann'&text=secret") };
+        var bothTrace = new TraceTelemetry("request") { Properties = { ["Uri"] = "http://h/odata/Tasks/du/?$filter=Title eq 'Pay Ann'&text=secret" } };
 
         filtered.RemoveQueryStringFromRequest(configuration);
         unfiltered.RemoveQueryStringFromRequest(configuration);
         du.RemoveQueryStringFromTrace(configuration);
+        both.RemoveQueryStringFromRequest(configuration);
+        bothTrace.RemoveQueryStringFromTrace(configuration);
 
         Assert.Equal("http://h/odata/Tasks?$filter=Title eq ******&$top=5&mail=******", Uri.UnescapeDataString(filtered.Url.ToString()));
         Assert.Equal("http://h/odata/Tasks?Title=ann@example.com", unfiltered.Url.ToString());
         Assert.Equal("GET http://h/du/search?text=******&", du.Message);
+        Assert.Equal("http://h/odata/Tasks/du/?$filter=Title eq ******&text=******", Uri.UnescapeDataString(both.Url.ToString()));
+        Assert.Equal("http://h/odata/Tasks/du/?$filter=Title eq ******&text=******", bothTrace.Properties["Uri"]);
     }
 
     [Theory]

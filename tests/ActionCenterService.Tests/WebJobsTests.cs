@@ -34,13 +34,13 @@ public class WebJobsTests : IClassFixture<ServiceFactory>
         var root = JsonDocument.Parse(await client.GetStringAsync("/")).RootElement;
         Assert.Equal("Action Center Service Running Successfully", root.GetProperty("message").GetString());
         Assert.Equal("Healthy", await client.GetStringAsync("/health/ready"));
+        Assert.Contains(_service.Servers.Received, r => r.Request.RequestUri!.AbsoluteUri == "https://idp.test/identity_/.well-known/openid-configuration");
         Assert.Equal("Healthy", await client.GetStringAsync("/health/live"));
         Assert.Equal("Healthy", await signedIn.GetStringAsync("/healthcheck"));
 
         var diagnostics = JsonDocument.Parse(await signedIn.GetStringAsync("/health/diagnostics")).RootElement;
         Assert.Equal("Healthy", diagnostics.GetProperty("results").GetProperty("Identity").GetProperty("status").GetString());
         Assert.NotEmpty(diagnostics.GetProperty("results").GetProperty("Diagnostics").GetProperty("data").EnumerateObject());
-        Assert.Contains(_service.Servers.Received, r => r.Request.RequestUri!.AbsoluteUri == "https://idp.test/identity_/.well-known/openid-configuration");
     }
 
     [Fact]

@@ -90,7 +90,10 @@ namespace UiPath.ActionCenterService.Application.Services
             if (!ValidateArguments(tokenClaims, locationServiceHeaders)) {
                 var features = new List<FeatureFlagDto>();
                 foreach (var config in _featureConfig) {
-                    features.Add(new FeatureFlagDto(config.Key, config.Value.DefaultValue));
+                    // A null group name selects the features of every group.
+                    if (groupName == null || config.Value.GroupName.Equals(groupName, StringComparison.InvariantCultureIgnoreCase)) {
+                        features.Add(new FeatureFlagDto(config.Key, config.Value.DefaultValue));
+                    }
                 }
 
                 return features;

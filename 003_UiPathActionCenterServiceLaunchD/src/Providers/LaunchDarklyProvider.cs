@@ -50,16 +50,22 @@ public class LaunchDarklyProvider : ILaunchDarklyProvider
             ldClient = GetLDClientInstance(key);
             // This is used to give time for the LDClient to initialize, as there is no definate way to know if the client is initialized or not.
             Thread.Sleep(_configuration.GetValue(ldClientInitializationTimeKey, 5000));
-            // A client that has not come up within the wait is never cached, so the next call for
-            // the same key builds and waits on a fresh client again.
+            // A client that has not come up within the wait is disposed and never cached, so the
+            // next call for the same key builds and waits on a fresh client again.
             if (ldClient.Initialized)
             {
-                // Two threads missing on the same key can both build clients; TryAdd keeps the
-                // first and the second caller still gets back its own uncached client.
-                ldClientMap.TryAdd(key, ldClient);
-                return ldClient;
+                // Two threads missing on the same key can both build clients; the first one cached
+                // is returned to both, and the other client is disposed.
+                var cachedClient = ldClientMap.GetOrAdd(key, ldClient);
+                if (cachedClient != ldClient)
+                {
+                    ldClient.Dispose();
+                }
+
+                return cachedClient;
             }
 
+            ldClient.Dispose();
             throw new LaunchDarklyClientUninitializedException("Unable to initialize Launch Darkly Client");
         }
 

@@ -10,8 +10,9 @@ namespace UiPath.ActionCenterService.Web.Extensions
         public static IServiceCollection AddCustomCors(this IServiceCollection services, IConfiguration configuration)
         {
             // AcceptedRootUrls is a comma-separated list of origins, and empty entries are
-            // dropped. Entries are not trimmed, so spaces after commas stay part of the origin.
-            var origins = configuration.GetValue<string>("AcceptedRootUrls")?.Split(',', System.StringSplitOptions.RemoveEmptyEntries);
+            // dropped; without the setting no origin is allowed. Entries are not trimmed, so spaces
+            // after commas stay part of the origin.
+            var origins = configuration.GetValue<string>("AcceptedRootUrls")?.Split(',', System.StringSplitOptions.RemoveEmptyEntries) ?? System.Array.Empty<string>();
 
             return services.AddCors(options =>
             {

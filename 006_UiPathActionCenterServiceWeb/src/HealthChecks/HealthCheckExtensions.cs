@@ -30,11 +30,11 @@ public static class HealthCheckExtensions
     {
         app.UseEndpoints(endpoints =>
         {
-            // All three endpoints filter on RequiredForLiveTag, which no registered check carries,
-            // so they run no checks.
+            // The ready endpoint runs the checks tagged for readiness (Identity). The other two
+            // filter on RequiredForLiveTag, which no registered check carries, so they run no checks.
             endpoints.MapHealthChecks("/health/ready", new HealthCheckOptions
             {
-                Predicate = healthCheck => healthCheck.Tags.Contains(RequiredForLiveTag),
+                Predicate = healthCheck => healthCheck.Tags.Contains(RequiredForReadyTag),
             });
             endpoints.MapHealthChecks("/health/live", new HealthCheckOptions
             {

@@ -30,6 +30,10 @@ namespace UiPath.ActionCenterService.Web.Middleware
             catch (BadHttpRequestException exception)
             {
                 _logger.LogWarning(exception, "BadHttpRequestException occurred.");
+                if (!httpContext.Response.HasStarted)
+                {
+                    httpContext.Response.StatusCode = exception.StatusCode;
+                }
             }
             catch (Exception exception)
             {

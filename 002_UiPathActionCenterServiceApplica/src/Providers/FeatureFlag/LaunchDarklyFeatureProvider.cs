@@ -35,14 +35,16 @@ namespace UiPath.ActionCenterService.Application.Providers.FeatureFlag
             var groupConfig = featureConfig.Select(gfc => gfc).Where(gfc => groupName == null ||
                 gfc.Value.GroupName.Equals(groupName, StringComparison.InvariantCultureIgnoreCase)).ToDictionary(gfc => gfc.Key, gfc => gfc.Value);
 
-            var launchDarklyFeatureStates = groupConfig.Select(gfc => gfc.Value.LaunchdarklySdkKey).Where(ldKey => !string.IsNullOrWhiteSpace(ldKey)).Distinct().Where(ldKey => !string.IsNullOrWhiteSpace(ldKey)).ToDictionary(ldKey => ldKey, ldKey => _launchDarklyProvider.GetLDClient(ldKey)?.AllFlagsState(user));
+            var launchDarklyFeatureStates = groupConfig.Select(gfc => gfc.Value.LaunchdarklySdkKey).Where(ldKey => !string.IsNullOrWhiteSpace(ldKey)).Distinct().Where(ldKey => !string.IsNullOrWhiteSpace(ldKey)).ToDictionary(ldKey => ldKey, ldKey => GetAllFlagsState(ldKey, user));
 
 
 			foreach (var config in groupConfig) {
                 if (launchDarklyFeatureStates.Count == 0 || config.Value.LaunchdarklySdkKey == null || !launchDarklyFeatureStates.ContainsKey(config.Value.LaunchdarklySdkKey)) {
                     featureFlags.Add(new FeatureFlagDto(config.Key, config.Value.DefaultValue));
                 } else {
-                    featureFlags.Add(new FeatureFlagDto(config.Key, launchDarklyFeatureStates[config.Value.LaunchdarklySdkKey]?.GetFlagValueJson(config.Value.FeatureFlagKey).AsBool ?? config.Value.DefaultValue));
+                    // A flag the state does not hold answers the configured default.
+                    var flagValue = launchDarklyFeatureStates[config.Value.LaunchdarklySdkKey]?.GetFlagValueJson(config.Value.FeatureFlagKey);
+                    featureFlags.Add(new FeatureFlagDto(config.Key, flagValue is { IsNull: false } value ? value.AsBool : config.Value.DefaultValue));
                 }
             }
 
@@ -68,6 +70,16 @@ namespace UiPath.ActionCenterService.Application.Providers.FeatureFlag
             } catch (LaunchDarklyClientUninitializedException exception) {
                 _logger.LogError(exception, "Failed to initialize launch darkly client");
                 return featureAttributes.DefaultValue;
+            }
+        }
+
+        private FeatureFlagsState GetAllFlagsState(string launchDarklySdkKey, User user)
+        {
+            try {
+                return _launchDarklyProvider.GetLDClient(launchDarklySdkKey)?.AllFlagsState(user);
+            } catch (LaunchDarklyClientUninitializedException exception) {
+                _logger.LogError(exception, "Failed to initialize launch darkly client");
+                return null;
             }
         }
 
