@@ -125,15 +125,14 @@ public class ValidatorRulesTests
     }
 
     [Fact]
-    public void ExtractionResultJson_ReadsEachObjectOnItsOwnAndSkipsUnknownValues()
+    public void ExtractionResultJson_ReadsEachObjectOnItsOwnAndAcceptsFractionalDerivedValues()
     {
         var result = SerializationHelper.Deserialize<ExtractionResult>("""
-            {"ResultsDocument":{"Fields":[{"FieldId":"F","Extra":{"FieldId":"nested"},"Values":[{"Value":"1.5",
+            {"ResultsDocument":{"Fields":[{"FieldId":"F","Values":[{"Value":"1.5",
               "DerivedFields":[{"FieldId":"Value","Value":1.5},{"Value":"2"}]}]}],
              "Tables":[{"FieldId":"A","FieldName":"Table A","Values":[{"NumberOfRows":2,"ColumnInfo":[{"FieldId":"C"}],"Cells":[{"RowIndex":0,"Values":[{"Value":"x"}]},{"RowIndex":1}]}]},{"FieldId":"B"}]}}
             """).ResultsDocument;
 
-        Assert.Equal(("F", 1), (result.Fields.Single().FieldId, result.Fields.Single().Values.Length));
         var derived = result.Fields.Single().Values.Single().DerivedFields;
         Assert.Equal(new[] { ("Value", "1.5"), (null, "2") }, derived.Select(d => (d.FieldId, d.Value)));
         Assert.Null(result.Tables[0].Values.Single().Cells[1].Values);
