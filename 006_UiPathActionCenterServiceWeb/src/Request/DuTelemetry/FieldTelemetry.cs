@@ -1,35 +1,27 @@
-namespace UiPath.ActionCenterService.Web.Request.DuTelemetry
-{
-    /// <summary>
-    /// Edit count for one field id, used by the per-kind edit arrays.
-    /// </summary>
-    public class EditsPerFieldCount
-    {
-        public EditsPerFieldCount(string id, int count)
-        {
-            Id = id;
-            Count = count;
-        }
-        public string Id { get; set; }
-        public int Count { get; set; }
-    }
-    
-    /// <summary>
-    /// Boxes is carried as an opaque string, not as coordinates.
-    /// </summary>
-    public class ValueForExtractedBoxesChangedProps
-    {
-        public ValueForExtractedBoxesChangedProps(string id, string type, string boxes, int pageIndex)
-        {
-            Id = id;
-            Type = type;
-            Boxes = boxes;
-            PageIndex = pageIndex;
-        }
+namespace UiPath.ActionCenterService.Web.Request.DuTelemetry;
 
-        public string Id { get; set; }
-        public string Type { get; set; }
-        public string Boxes { get; set; }
-        public int PageIndex { get; set; }
+/// <summary>
+/// Telemetry for one non-table field, holding its values both before and after validation.
+/// InitialValues and ValidatedValues are settable only through the constructor.
+/// </summary>
+public class FieldTelemetry : IFieldTelemetry
+{
+    public FieldTelemetry(string type, string fieldId, string[] modifications, ValueTelemetry[] initialValues, ValueTelemetry[] validatedValues)
+    {
+        Type = type;
+        FieldId = fieldId;
+        Modifications = modifications;
+        InitialValues = initialValues;
+        ValidatedValues = validatedValues;
     }
+
+    public string Type { get; set; }
+
+    public string FieldId { get; set; }
+
+    public string[] Modifications { get; set; }
+
+    public ValueTelemetry[] InitialValues { get; private set;}
+
+    public ValueTelemetry[] ValidatedValues { get; private set;}
 }
