@@ -41,13 +41,13 @@ namespace UiPath.ActionCenterService.AppInsightsConfiguration
             }
 
             // A missing header yields a null property value rather than an error.
-            telemetry.Context.GlobalProperties["Module"] = (string)context.Request.Headers["Module"];
-            telemetry.Context.GlobalProperties["SubModule"] = (string)context.Request.Headers["SubModule"];
-            telemetry.Context.GlobalProperties["ErrorCode"] = (string)context.Request.Headers["ErrorCode"];
+            telemetry.Context.GlobalProperties[Constants.ModuleHeader] = (string)context.Request.Headers[Constants.ModuleHeader];
+            telemetry.Context.GlobalProperties[Constants.SubModuleHeader] = (string)context.Request.Headers[Constants.SubModuleHeader];
+            telemetry.Context.GlobalProperties[Constants.ErrorCode] = (string)context.Request.Headers[Constants.ErrorCode];
 
-            telemetry.Context.GlobalProperties["ProductVersion"] = _configuration.GetValue<string>("ProductVersion");
-            telemetry.Context.GlobalProperties["ApplicationName"] = "UiPath.ActionCenter";
-            telemetry.Context.GlobalProperties["OrchestratorInstallationId"] = Environment.GetEnvironmentVariable("InstallationId");
+            telemetry.Context.GlobalProperties[Constants.ProductVersionConfigKey] = _configuration.GetValue<string>(Constants.ProductVersionConfigKey);
+            telemetry.Context.GlobalProperties[Constants.ApplicationNameKey] = Constants.ApplicationName;
+            telemetry.Context.GlobalProperties[Constants.TelemetryOrchestratorInstallationId] = Environment.GetEnvironmentVariable(Constants.InstallationIdConfigKey);
 
             //Mask query Params from action center
             telemetry.RemoveQueryStringFromRequest(_configuration);
@@ -58,20 +58,20 @@ namespace UiPath.ActionCenterService.AppInsightsConfiguration
 
             // Cloud instances take organization and tenant from internal headers; other
             // installations take the tenant from the "prt_id" claim.
-            if (_configuration.GetValue<bool>("CloudInstance"))
+            if (_configuration.GetValue<bool>(Constants.CloudInstanceConfigKey))
             {
-                telemetry.Context.GlobalProperties["CloudOrganizationId"] = (string)context.Request.Headers["X-UiPath-Internal-AccountId"];
-                telemetry.Context.GlobalProperties["CloudTenantId"] = (string)context.Request.Headers["X-UiPath-Internal-TenantId"];
-                telemetry.Context.GlobalProperties["ServerRegion"] = Environment.GetEnvironmentVariable(Constants.EnvironmentVariableRegionKey);
-                telemetry.Context.GlobalProperties["ClusterId"] = _configuration.GetValue<string>("ClusterId");
+                telemetry.Context.GlobalProperties[Constants.TelemetryCloudOrganizationId] = (string)context.Request.Headers[Constants.AccountIdHeader];
+                telemetry.Context.GlobalProperties[Constants.TelemetryCloudTenantId] = (string)context.Request.Headers[Constants.TenantIdHeader];
+                telemetry.Context.GlobalProperties[Constants.TelemetryServerRegion] = Environment.GetEnvironmentVariable(Constants.EnvironmentVariableRegionKey);
+                telemetry.Context.GlobalProperties[Constants.ClusterId] = _configuration.GetValue<string>(Constants.ClusterId);
                 // Null when the user is unauthenticated or has no "sub" claim.
-                telemetry.Context.GlobalProperties["CloudUserId"] = context.User.FindFirst("sub")?.Value;
+                telemetry.Context.GlobalProperties[Constants.TelemetryCloudUserId] = context.User.FindFirst(Constants.UserIdClaim)?.Value;
             }
             else
             {
-                telemetry.Context.GlobalProperties["TenantId"] = context.User.FindFirst("prt_id")?.Value;
-                telemetry.Context.GlobalProperties["InstallationType"] = _configuration.GetValue<string>("InstallationType");
-                telemetry.Context.GlobalProperties["LocalUserId"] = context.User.FindFirst("sub")?.Value;
+                telemetry.Context.GlobalProperties[Constants.TelmetryTenantId] = context.User.FindFirst(Constants.PartitionIdClaim)?.Value;
+                telemetry.Context.GlobalProperties[Constants.InstallationTypeKey] = _configuration.GetValue<string>(Constants.InstallationTypeKey);
+                telemetry.Context.GlobalProperties[Constants.TelemetryLocalUserId] = context.User.FindFirst(Constants.UserIdClaim)?.Value;
             }
         }
     }

@@ -7,6 +7,7 @@ using NLog;
 using NLog.Web;
 using System;
 using System.Threading.Tasks;
+using UiPath.ActionCenterService.Core;
 using UiPath.ActionCenterService.Web.Utils;
 
 namespace UiPath.ActionCenterService.Web
@@ -52,7 +53,7 @@ namespace UiPath.ActionCenterService.Web
             {
                 // Only variables with this prefix are added, with the prefix stripped, so
                 // "ActionCenterService_IDPUrl" overrides the "IDPUrl" setting.
-                configurationBuilder.AddEnvironmentVariables(prefix: "ActionCenterService_");
+                configurationBuilder.AddEnvironmentVariables(prefix: Constants.EnvironmentVariablePrefix);
             })
             .ConfigureWebHostDefaults(webBuilder =>
             {

@@ -66,10 +66,10 @@ namespace UiPath.ActionCenterService.Web
 
             services.AddMemoryCache();
 
-            services.AddAuthentication("Bearer")
+            services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
                 .AddJwtBearer(options =>
                 {
-                    options.Authority = Configuration.GetValue<string>("IDPUrl");
+                    options.Authority = Configuration.GetValue<string>(Constants.IDPUrlConfigKey);
                     // Claims keep their token names ("sub", "email"), which is how the middleware,
                     // telemetry and CreateTokenClaims read them.
                     options.MapInboundClaims = false;
@@ -79,7 +79,7 @@ namespace UiPath.ActionCenterService.Web
                         ValidateAudience = false,
                         ValidateLifetime = true,
                         ValidateIssuerSigningKey = true,
-                        ValidIssuer = Configuration.GetValue<string>("IDPUrl"),
+                        ValidIssuer = Configuration.GetValue<string>(Constants.IDPUrlConfigKey),
                     };
                     options.Events = new JwtBearerEvents
                     {
@@ -94,7 +94,7 @@ namespace UiPath.ActionCenterService.Web
                                 return Task.CompletedTask;
                             }
 
-                            var accessToken = context.Request.Headers["Authorization"].ToString();
+                            var accessToken = context.Request.Headers[Constants.AuthorizationHeader].ToString();
 
                             if (!string.IsNullOrEmpty(accessToken) && accessToken.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
                             {
@@ -112,7 +112,7 @@ namespace UiPath.ActionCenterService.Web
                                 {
                                     throw new UnauthorizedException(
                                         ErrorCode.AuthenticationFailed,
-                                        "User is unauthenticated. No authorization token was found");
+                                        string.Format(ErrorMessage.AuthenticationFailed, ErrorMessage.NullToken));
                                 }
                             }
 
@@ -142,7 +142,7 @@ namespace UiPath.ActionCenterService.Web
                             // Runs after the token is already valid; on cloud installations an
                             // exception here fails the request when the account header does not
                             // match the "prt_id" claim.
-                            AuthenticationUtils.ValidateAccount(Configuration.GetValue<bool>("CloudInstance"), context.Principal.FindFirstValue("prt_id"), context.HttpContext.Request.Headers["X-UiPath-Internal-AccountId"]);
+                            AuthenticationUtils.ValidateAccount(Configuration.GetValue<bool>(Constants.CloudInstanceConfigKey), context.Principal.FindFirstValue(Constants.PartitionIdClaim), context.HttpContext.Request.Headers[Constants.AccountIdHeader]);
 
                             await Task.CompletedTask;
                         },
@@ -162,7 +162,7 @@ namespace UiPath.ActionCenterService.Web
                 // Endpoints using the default policy require a "scope" claim equal to this value;
                 // a token that is valid but lacks it is rejected at authorization.
                 options.DefaultPolicy = new Microsoft.AspNetCore.Authorization.AuthorizationPolicyBuilder()
-                    .RequireClaim("scope", "BusinessUserPortalProxyApi")
+                    .RequireClaim("scope", Constants.Scope)
                     .Build();
             });
 
@@ -191,11 +191,11 @@ namespace UiPath.ActionCenterService.Web
         {
             return new TokenClaimsDto
             (
-                principal.FindFirstValue("sub"),
-                principal.FindFirstValue("prt_id"),
-                principal.FindFirstValue("first_name"),
-                principal.FindFirstValue("last_name"),
-                principal.FindFirstValue("email")
+                principal.FindFirstValue(Constants.UserIdClaim),
+                principal.FindFirstValue(Constants.PartitionIdClaim),
+                principal.FindFirstValue(Constants.FirstName),
+                principal.FindFirstValue(Constants.LastName),
+                principal.FindFirstValue(Constants.Email)
             );
         }
 
@@ -212,7 +212,7 @@ namespace UiPath.ActionCenterService.Web
             }
 
             var disableTelemetry = Configuration.GetValue<bool>("DisableTelemetry");
-            var telemetryActionKey = disableTelemetry ? "Telemetry.Off" : "Telemetry.On";
+            var telemetryActionKey = disableTelemetry ? Constants.TelemetryOff : Constants.TelemetryOn;
 
             // The on or off event is tracked before telemetry is disabled below.
             AppInsightsTelemetryProvider.TrackEvent(telemetryActionKey, telemetryProvider);

@@ -4,6 +4,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using UiPath.ActionCenterService.Application.Interfaces;
 using UiPath.ActionCenterService.Application.Providers.FeatureFlag.Interfaces;
+using UiPath.ActionCenterService.Core;
 using UiPath.ActionCenterService.Core.Dto;
 
 namespace UiPath.ActionCenterService.Application.Services
@@ -20,7 +21,7 @@ namespace UiPath.ActionCenterService.Application.Services
         {
             _configuration = configuration;
             LoadFeatureConfig();
-            _cloudInstance = _configuration.GetValue<bool>("CloudInstance", false);
+            _cloudInstance = _configuration.GetValue<bool>(Constants.CloudInstanceConfigKey, false);
             _featureProvider = featureProvider;
             _logger = logger;
         }
@@ -51,14 +52,14 @@ namespace UiPath.ActionCenterService.Application.Services
         private void LoadFeatureConfig()
         {
             _featureConfig = new Dictionary<string, FeatureAttributesDto>(StringComparer.InvariantCultureIgnoreCase);
-            foreach (var groupConfig in _configuration.GetSection("Features").GetChildren())
+            foreach (var groupConfig in _configuration.GetSection(Constants.FeaturesKey).GetChildren())
             {
                 foreach (var featureConfig in groupConfig.GetChildren())
                 {
                     var featureAttr = new FeatureAttributesDto(groupConfig.Key);
-                    _configuration.GetSection($"{"Features"}:{groupConfig.Key}:{featureConfig.Key}").Bind(featureAttr);
+                    _configuration.GetSection($"{Constants.FeaturesKey}:{groupConfig.Key}:{featureConfig.Key}").Bind(featureAttr);
                     featureAttr.LaunchdarklySdkKey =
-                        string.IsNullOrWhiteSpace(featureAttr.LaunchDarklyProjectName) ? null : _configuration.GetValue<string>("LaunchDarklySdkKey:" + featureAttr.LaunchDarklyProjectName);
+                        string.IsNullOrWhiteSpace(featureAttr.LaunchDarklyProjectName) ? null : _configuration.GetValue<string>($"{Constants.LaunchDarklySdkKey}:{featureAttr.LaunchDarklyProjectName}");
                     _featureConfig.Add(featureConfig.Key, featureAttr);
                 }
             }

@@ -38,7 +38,7 @@ namespace UiPath.ActionCenterService.Application.Services
             string installationId = null;
             try
             {
-                var authHeader = _contextAccessor.HttpContext.Request?.Headers["Authorization"].ToString();
+                var authHeader = _contextAccessor.HttpContext.Request?.Headers[Constants.AuthorizationHeader].ToString();
 
                 if (!string.IsNullOrEmpty(authHeader))
                 {
@@ -50,7 +50,7 @@ namespace UiPath.ActionCenterService.Application.Services
                     if (settings?.Keys != null)
                     {
                         var webSettingsDictionary = Enumerable.Range(0, settings.Keys.Count).ToDictionary(x => settings.Keys[x], x => settings.Values[x]);
-                        installationId = webSettingsDictionary["InstallationId"];
+                        installationId = webSettingsDictionary[Constants.InstallationIdConfigKey];
                     }
                 }
             }
@@ -75,12 +75,12 @@ namespace UiPath.ActionCenterService.Application.Services
 
         private void SetOrchestratorBaseUri()
         {
-            var isCloudInstance = _configuration.GetValue<bool>("CloudInstance");
+            var isCloudInstance = _configuration.GetValue<bool>(Constants.CloudInstanceConfigKey);
             try
             {
                 if (isCloudInstance)
                 {
-                    var serviceUrl = _contextAccessor.HttpContext.Request.Headers["ServiceUrl"].ToString();
+                    var serviceUrl = _contextAccessor.HttpContext.Request.Headers[Constants.ServiceUrlHeader].ToString();
                     if (!string.IsNullOrEmpty(serviceUrl))
                     {
                         _httpClient.BaseAddress = new Uri(serviceUrl);
@@ -93,7 +93,7 @@ namespace UiPath.ActionCenterService.Application.Services
             }
             catch (Exception)
             {
-                throw new BadRequestException(ErrorCode.InvalidHeader, string.Format("Header {0} is Invalid", "ServiceUrl"));
+                throw new BadRequestException(ErrorCode.InvalidHeader, string.Format(ErrorMessage.InvalidHeader, Constants.ServiceUrlHeader));
             }
         }
     }

@@ -18,10 +18,10 @@ public class ValidateLocationServiceHeadersAttribute : Attribute, IActionFilter
     private readonly ILogger<ValidateLocationServiceHeadersAttribute> _logger;
     private readonly string[] _expectedHeaders =
     {
-        "X-UiPath-Internal-AccountId",
-        "X-UiPath-Internal-TenantId",
-        "X-UiPath-Internal-AccountName",
-        "X-UiPath-Internal-TenantName"
+        Constants.AccountIdHeader,
+        Constants.TenantIdHeader,
+        Constants.AccountNameHeader,
+        Constants.TenantNameHeader
     };
 
     public ValidateLocationServiceHeadersAttribute(ILogger<ValidateLocationServiceHeadersAttribute> logger)
@@ -36,17 +36,17 @@ public class ValidateLocationServiceHeadersAttribute : Attribute, IActionFilter
     public void OnActionExecuting(ActionExecutingContext context)
     {
         var iConfiguration = (IConfiguration)context.HttpContext.RequestServices.GetService(typeof(IConfiguration));
-        var isCloudInstance = iConfiguration.GetValue<bool>("CloudInstance");
+        var isCloudInstance = iConfiguration.GetValue<bool>(Constants.CloudInstanceConfigKey);
 
         ValidateHeaders(context, isCloudInstance);
 
         // The dto is stored even when not on cloud, where missing headers simply give empty
         // values.
         context.HttpContext.Features.Set(new LocationServiceHeadersDto(
-            context.HttpContext.Request.Headers["X-UiPath-Internal-AccountId"],
-            context.HttpContext.Request.Headers["X-UiPath-Internal-AccountName"],
-            context.HttpContext.Request.Headers["X-UiPath-Internal-TenantId"],
-            context.HttpContext.Request.Headers["X-UiPath-Internal-TenantName"]));
+            context.HttpContext.Request.Headers[Constants.AccountIdHeader],
+            context.HttpContext.Request.Headers[Constants.AccountNameHeader],
+            context.HttpContext.Request.Headers[Constants.TenantIdHeader],
+            context.HttpContext.Request.Headers[Constants.TenantNameHeader]));
     }
 
     /// <summary>
@@ -66,7 +66,7 @@ public class ValidateLocationServiceHeadersAttribute : Attribute, IActionFilter
             if (!context.HttpContext.Request.Headers.ContainsKey(expectedHeader))
             {
                 throw new BadRequestException(ErrorCode.HeaderMissing,
-                    string.Format("Header {0} is missing from the request", expectedHeader));
+                    string.Format(ErrorMessage.HeaderMissing, expectedHeader));
             }
         }
     }

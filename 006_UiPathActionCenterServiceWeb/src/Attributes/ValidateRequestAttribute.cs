@@ -15,8 +15,8 @@ public class ValidateRequestAttribute : Attribute, IActionFilter
 {
     private readonly string[] _expectedHeaders =
     [
-        "ServiceUrl",
-        "FeatureName",
+        Constants.ServiceUrlHeader,
+        Constants.FeatureTypeHeader,
     ];
 
     public ValidateRequestAttribute()
@@ -44,21 +44,21 @@ public class ValidateRequestAttribute : Attribute, IActionFilter
     public void OnActionExecuting(ActionExecutingContext context)
     {
         var iConfiguration = (IConfiguration)context.HttpContext.RequestServices.GetService(typeof(IConfiguration));
-        var isCloudInstance = iConfiguration.GetValue<bool>("CloudInstance");
+        var isCloudInstance = iConfiguration.GetValue<bool>(Constants.CloudInstanceConfigKey);
         if (!isCloudInstance) return;
 
-        string serviceUrlHeaderValue = context.HttpContext.Request?.Headers["ServiceUrl"].ToString();
+        string serviceUrlHeaderValue = context.HttpContext.Request?.Headers[Constants.ServiceUrlHeader].ToString();
 
         // A blank value is treated as missing and gives a 400 before any URL parsing.
         if (string.IsNullOrWhiteSpace(serviceUrlHeaderValue))
         {
             throw new BadRequestException(ErrorCode.HeaderMissing,
-                string.Format("Header {0} is missing from the request", "ServiceUrl"));
+                string.Format(ErrorMessage.HeaderMissing, Constants.ServiceUrlHeader));
         }
 
-        if (!ValidateServiceUrlForCloud(serviceUrlHeaderValue, iConfiguration.GetValue<string>("PlatformUrl")))
+        if (!ValidateServiceUrlForCloud(serviceUrlHeaderValue, iConfiguration.GetValue<string>(Constants.PlatformUrlConfigKey)))
         {
-            throw new BadRequestException(ErrorCode.InvalidHeader, string.Format("Header {0} is Invalid", "ServiceUrl"));
+            throw new BadRequestException(ErrorCode.InvalidHeader, string.Format(ErrorMessage.InvalidHeader, Constants.ServiceUrlHeader));
         }
     }
 }

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using UiPath.ActionCenterService.Application.Exceptions;
+using UiPath.ActionCenterService.Core;
 using UiPath.ActionCenterService.Core.Dto;
 using UiPath.ActionCenterService.Web.Request;
 
@@ -34,7 +35,7 @@ namespace UiPath.ActionCenterService.Web.Controllers
             // ErrorCode log property.
             if (logDto.ErrorCode is not null)
             {
-                Request.Headers["ErrorCode"] = logDto.ErrorCode.ToString();
+                Request.Headers[Constants.ErrorCode] = logDto.ErrorCode.ToString();
             }
 
             // Errors are wrapped in a UiException so the error log carries an exception object

@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using UiPath.ActionCenterService.Application.Exceptions;
+using UiPath.ActionCenterService.Core;
 using UiPath.ActionCenterService.Web.Attributes;
 using UiPath.ActionCenterService.Web.Utils;
 
@@ -34,7 +35,7 @@ public class OrchestratorController : ControllerBase
     /// </summary>
     private readonly HttpProxyOptions _httpProxyOptions = HttpProxyOptionsBuilder.Instance
         .WithShouldAddForwardedHeaders(shouldAdd: false)
-        .WithHttpClientName(httpClientName: "OrchestratorHttpClient")
+        .WithHttpClientName(httpClientName: Constants.OrchestratorHttpClientName)
         .WithBeforeSend(ModifyRequestHeaders)
         .WithAfterReceive(afterReceiveAction: LogException)
         .WithHandleFailure(errorFunc: LogFailure)
@@ -79,7 +80,7 @@ public class OrchestratorController : ControllerBase
         // On cloud instances the target comes from the caller's ServiceUrl header, which
         // ValidateRequestAttribute has already matched against PlatformUrl; otherwise the
         // configured ServiceUrl is used.
-        string serviceUrl = _configuration.GetValue<bool>("CloudInstance") ? Request.Headers["ServiceUrl"].ToString() : _configuration.GetValue<string>("ServiceUrl");
+        string serviceUrl = _configuration.GetValue<bool>(Constants.CloudInstanceConfigKey) ? Request.Headers[Constants.ServiceUrlHeader].ToString() : _configuration.GetValue<string>("ServiceUrl");
         // The query string keeps its leading "?", so "tasks" with "?top=5" becomes
         // "{serviceUrl}/tasks?top=5".
         return $"{serviceUrl}/{endpoint}{queryString}";
@@ -91,12 +92,12 @@ public class OrchestratorController : ControllerBase
     /// </summary>
     private static Task ModifyRequestHeaders(HttpContext context, HttpRequestMessage requestMessage)
     {
-        string[] requiredHeaderNames = { "Authorization", "Content-Type" };
+        string[] requiredHeaderNames = { Constants.AuthorizationHeader, Constants.ContentTypeHeader };
         // The list is materialized before Clear, because enumerating the live collection while
         // clearing it would lose the values.
         var forwardedHeaders = requestMessage.Headers
-            .Where(header => (header.Key.StartsWith("X-UIPATH-", StringComparison.OrdinalIgnoreCase)
-                              && !header.Key.Equals("X-UiPath-Internal-ServiceType", StringComparison.OrdinalIgnoreCase))
+            .Where(header => (header.Key.StartsWith(Constants.UiPathHeaderStartsWith, StringComparison.OrdinalIgnoreCase)
+                              && !header.Key.Equals(Constants.ServiceNameHeader, StringComparison.OrdinalIgnoreCase))
                              || requiredHeaderNames.Contains(header.Key, StringComparer.OrdinalIgnoreCase))
             .ToList();
         requestMessage.Headers.Clear();
@@ -121,11 +122,11 @@ public class OrchestratorController : ControllerBase
             OrchestratorError orchestratorError = ExceptionUtils.ParseOrchestratorErrorResponse(responseMessageContent);
             // The parsed error code is stored on the request headers so later code in the same
             // request can read it; a null code leaves an empty value.
-            context.Request.Headers["ErrorCode"] = orchestratorError.ErrorCode?.ToString();
+            context.Request.Headers[Constants.ErrorCode] = orchestratorError.ErrorCode?.ToString();
             // Exposing the header lets browser code read it across origins, so the client can skip
             // logging an error already logged here.
-            context.Response.Headers.Add("Access-Control-Expose-Headers", "X-Orchestrator-Skip-Error-Log");
-            context.Response.Headers.Add("X-Orchestrator-Skip-Error-Log", "1");
+            context.Response.Headers.Add(Constants.AccessControlExposeHeader, Constants.OrchestratorSkipErrorLog);
+            context.Response.Headers.Add(Constants.OrchestratorSkipErrorLog, Constants.OrchestratorSkipErrorLogValue);
             logger.LogError(new OrchestratorException(orchestratorError.Message), orchestratorError.Message);
 
         }
@@ -141,8 +142,8 @@ public class OrchestratorController : ControllerBase
         var logger = loggerFactory.CreateLogger<OrchestratorController>();
         var requestPath = context.Request.Path;
         var requestStatusCode = context.Response.StatusCode;
-        context.Response.Headers.Add("Access-Control-Expose-Headers", "X-Orchestrator-Skip-Error-Log");
-        context.Response.Headers.Add("X-Orchestrator-Skip-Error-Log", "1");
+        context.Response.Headers.Add(Constants.AccessControlExposeHeader, Constants.OrchestratorSkipErrorLog);
+        context.Response.Headers.Add(Constants.OrchestratorSkipErrorLog, Constants.OrchestratorSkipErrorLogValue);
         logger.LogError(exception, $"Request to {requestPath} failed with statusCode {requestStatusCode}.");
         return Task.CompletedTask;
     }

@@ -2,6 +2,7 @@ using System.Linq;
 using Microsoft.AspNetCore.Cors.Infrastructure;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using UiPath.ActionCenterService.Core;
 
 namespace UiPath.ActionCenterService.Web.Extensions
 {
@@ -12,7 +13,7 @@ namespace UiPath.ActionCenterService.Web.Extensions
             // AcceptedRootUrls is a comma-separated list of origins, and empty entries are
             // dropped; without the setting no origin is allowed. Entries are not trimmed, so spaces
             // after commas stay part of the origin.
-            var origins = configuration.GetValue<string>("AcceptedRootUrls")?.Split(',', System.StringSplitOptions.RemoveEmptyEntries) ?? System.Array.Empty<string>();
+            var origins = configuration.GetValue<string>(Constants.AcceptedRootUrlsConfigKey)?.Split(',', System.StringSplitOptions.RemoveEmptyEntries) ?? System.Array.Empty<string>();
 
             return services.AddCors(options =>
             {

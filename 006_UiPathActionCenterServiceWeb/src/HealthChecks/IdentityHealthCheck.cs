@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Diagnostics.HealthChecks;
+using UiPath.ActionCenterService.Core;
 
 namespace UiPath.ActionCenterService.Web.HealthChecks;
 
@@ -20,7 +21,7 @@ public class IdentityHealthCheck : IHealthCheck
     public IdentityHealthCheck(IConfiguration configuration, IHttpClientFactory httpClientFactory)
     {
         _httpClientFactory = httpClientFactory;
-        _identityServerAuthority = configuration.GetValue<string>("IDPUrl");
+        _identityServerAuthority = configuration.GetValue<string>(Constants.IDPUrlConfigKey);
     }
 
     public async Task<HealthCheckResult> CheckHealthAsync(HealthCheckContext context, CancellationToken cancellationToken = default)

@@ -25,29 +25,29 @@ namespace UiPath.ActionCenterService.Web.Middleware
         {
             // A null value is stored when there is no authenticated user or the token has no "sub"
             // claim.
-            MappedDiagnosticsLogicalContext.Set("UserId", httpContext.User.FindFirst("sub")?.Value);
+            MappedDiagnosticsLogicalContext.Set(Constants.LogPropertyUserId, httpContext.User.FindFirst(Constants.UserIdClaim)?.Value);
             // These values come from client headers, which also lets LogController set ErrorCode
             // before it logs.
-            MappedDiagnosticsLogicalContext.Set("Module", httpContext.Request.Headers["Module"]);
-            MappedDiagnosticsLogicalContext.Set("SubModule", httpContext.Request.Headers["SubModule"]);
-            MappedDiagnosticsLogicalContext.Set("ErrorCode", httpContext.Request.Headers["ErrorCode"]);
+            MappedDiagnosticsLogicalContext.Set(Constants.ModuleHeader, httpContext.Request.Headers[Constants.ModuleHeader]);
+            MappedDiagnosticsLogicalContext.Set(Constants.SubModuleHeader, httpContext.Request.Headers[Constants.SubModuleHeader]);
+            MappedDiagnosticsLogicalContext.Set(Constants.ErrorCode, httpContext.Request.Headers[Constants.ErrorCode]);
 
-            MappedDiagnosticsLogicalContext.Set("ProductVersion", _configuration.GetValue<string>("ProductVersion"));
-            MappedDiagnosticsLogicalContext.Set("ApplicationName", "ActionCenter");
+            MappedDiagnosticsLogicalContext.Set(Constants.ProductVersionConfigKey, _configuration.GetValue<string>(Constants.ProductVersionConfigKey));
+            MappedDiagnosticsLogicalContext.Set(Constants.ApplicationNameKey, Constants.ApplicationNameValue);
 
             // Cloud instances take account and tenant from internal headers. Other installations
             // take the tenant from the token's "prt_id" claim.
-            if (_configuration.GetValue<bool>("CloudInstance"))
+            if (_configuration.GetValue<bool>(Constants.CloudInstanceConfigKey))
             {
-                MappedDiagnosticsLogicalContext.Set("AccountId", httpContext.Request.Headers["X-UiPath-Internal-AccountId"]);
-                MappedDiagnosticsLogicalContext.Set("TenantId", httpContext.Request.Headers["X-UiPath-Internal-TenantId"]);
-                MappedDiagnosticsLogicalContext.Set("Region", System.Environment.GetEnvironmentVariable(Constants.EnvironmentVariableRegionKey));
-                MappedDiagnosticsLogicalContext.Set("ClusterId", _configuration.GetValue<string>("ClusterId"));
+                MappedDiagnosticsLogicalContext.Set(Constants.LogPropertyAccountId, httpContext.Request.Headers[Constants.AccountIdHeader]);
+                MappedDiagnosticsLogicalContext.Set(Constants.LogPropertyTenantId, httpContext.Request.Headers[Constants.TenantIdHeader]);
+                MappedDiagnosticsLogicalContext.Set(Constants.LogPropertyRegion, System.Environment.GetEnvironmentVariable(Constants.EnvironmentVariableRegionKey));
+                MappedDiagnosticsLogicalContext.Set(Constants.ClusterId, _configuration.GetValue<string>(Constants.ClusterId));
             }
             else
             {
-                MappedDiagnosticsLogicalContext.Set("TenantId", httpContext.User.FindFirst("prt_id")?.Value);
-                MappedDiagnosticsLogicalContext.Set("InstallationType", _configuration.GetValue<string>("InstallationType"));
+                MappedDiagnosticsLogicalContext.Set(Constants.LogPropertyTenantId, httpContext.User.FindFirst(Constants.PartitionIdClaim)?.Value);
+                MappedDiagnosticsLogicalContext.Set(Constants.InstallationTypeKey, _configuration.GetValue<string>(Constants.InstallationTypeKey));
             }
 
             // Context is set before calling the next middleware so that the logs of inner

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
 using UiPath.ActionCenterService.Application.Interfaces;
+using UiPath.ActionCenterService.Core;
 
 namespace UiPath.ActionCenterService.Web.Middleware
 {
@@ -33,7 +34,7 @@ namespace UiPath.ActionCenterService.Web.Middleware
             }
             // The process-wide environment variable acts as a cache, so the orchestrator is called
             // only until a non-empty id has been stored.
-            var installationId = Environment.GetEnvironmentVariable("InstallationId");
+            var installationId = Environment.GetEnvironmentVariable(Constants.InstallationIdConfigKey);
             if (string.IsNullOrEmpty(installationId))
             {
                 await GetAndSetInstallationIdAsync(context, orchestratorService);
@@ -49,8 +50,8 @@ namespace UiPath.ActionCenterService.Web.Middleware
             {
                 // An id equal to the caller's "prt_id" claim is not stored, so a later request
                 // will fetch it again.
-                if(!installationId.Equals(context.User.FindFirst("prt_id")?.Value))
-                    Environment.SetEnvironmentVariable("InstallationId", installationId);
+                if(!installationId.Equals(context.User.FindFirst(Constants.PartitionIdClaim)?.Value))
+                    Environment.SetEnvironmentVariable(Constants.InstallationIdConfigKey, installationId);
             }
         }
     }

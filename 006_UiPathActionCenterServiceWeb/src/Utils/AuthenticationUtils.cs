@@ -24,7 +24,7 @@ namespace UiPath.ActionCenterService.Web.Utils
             {
                 response = ExceptionUtils.GetExceptionResponse(new UnauthorizedException(
                     ErrorCode.AuthenticationFailed,
-                    "User is unauthenticated. Invalid authorization token"));
+                    string.Format(ErrorMessage.AuthenticationFailed, ErrorMessage.InvalidToken)));
             }
             else
             {
@@ -51,7 +51,7 @@ namespace UiPath.ActionCenterService.Web.Utils
                 {
                     throw new InvalidAccountException(
                         ErrorCode.AccountIdHeaderMissing,
-                        "Account Id header is missing from request");
+                        ErrorMessage.AccountIdHeaderMissing);
                 }
 
                 // The comparison ignores case, and a null claim never matches a non-empty header.
@@ -59,7 +59,7 @@ namespace UiPath.ActionCenterService.Web.Utils
                 {
                     throw new InvalidAccountException(
                         ErrorCode.InvalidAccount,
-                        string.Format("User does not have access to account {0}", headerAccountId));
+                        string.Format(ErrorMessage.InvalidAccount, headerAccountId));
                 }
             }
         }
