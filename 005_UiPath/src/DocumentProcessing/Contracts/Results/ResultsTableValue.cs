@@ -34,7 +34,7 @@ namespace UiPath.DocumentProcessing.Contracts.Results
             get => _confidence;
             set
             {
-                ResultsUtils.CheckConfidence(value, -1f, nameof(Confidence));
+                ResultsUtils.CheckConfidence(value, ResultConstants.UnknownConfidence, nameof(Confidence));
                 _confidence = value;
             }
         }
@@ -47,7 +47,7 @@ namespace UiPath.DocumentProcessing.Contracts.Results
             get => _ocrConfidence;
             set
             {
-                ResultsUtils.CheckConfidence(value, -1f, nameof(OcrConfidence));
+                ResultsUtils.CheckConfidence(value, ResultConstants.UnknownOcrConfidence, nameof(OcrConfidence));
                 _ocrConfidence = value;
             }
         }

@@ -222,7 +222,7 @@ namespace UiPath.DocumentProcessing.Contracts.Results
             {
                 // -1 is accepted as the "not set" marker; any other value outside [0, 1] throws,
                 // so 1.2 fails but -1 passes.
-                ResultsUtils.CheckConfidence(value, -1f, nameof(Confidence));
+                ResultsUtils.CheckConfidence(value, ResultConstants.UnknownConfidence, nameof(Confidence));
                 _confidence = value;
             }
         }
@@ -241,7 +241,7 @@ namespace UiPath.DocumentProcessing.Contracts.Results
             set
             {
                 // Same rule as Confidence: either -1 or a value in [0, 1].
-                ResultsUtils.CheckConfidence(value, -1f, nameof(OcrConfidence));
+                ResultsUtils.CheckConfidence(value, ResultConstants.UnknownOcrConfidence, nameof(OcrConfidence));
                 _ocrConfidence = value;
             }
         }

@@ -20,7 +20,7 @@ namespace UiPath.DocumentProcessing.Contracts.Results
         /// <summary>
         /// The unformatted value defaults to an empty string rather than null.
         /// </summary>
-        public SimpleFieldValue(string rawValue, string derivedValue, float confidence, float ocrConfidence = -1f) : this(rawValue, string.Empty, derivedValue, confidence, ocrConfidence)
+        public SimpleFieldValue(string rawValue, string derivedValue, float confidence, float ocrConfidence = ResultConstants.UnknownOcrConfidence) : this(rawValue, string.Empty, derivedValue, confidence, ocrConfidence)
         {
         }
 
@@ -29,7 +29,7 @@ namespace UiPath.DocumentProcessing.Contracts.Results
             string unformattedValue, 
             string derivedValue, 
             float confidence, 
-            float ocrConfidence = -1f)
+            float ocrConfidence = ResultConstants.UnknownOcrConfidence)
         {
             RawValue = rawValue;
             // Value starts equal to RawValue; the two can diverge later only through their
@@ -57,6 +57,6 @@ namespace UiPath.DocumentProcessing.Contracts.Results
         /// Returns a fresh instance on each call, so changing one "empty" value never affects
         /// another.
         /// </summary>
-        public static SimpleFieldValue Empty => new SimpleFieldValue(string.Empty, string.Empty, -1f, -1f);
+        public static SimpleFieldValue Empty => new SimpleFieldValue(string.Empty, string.Empty, ResultConstants.UnknownConfidence, ResultConstants.UnknownOcrConfidence);
     }
 }

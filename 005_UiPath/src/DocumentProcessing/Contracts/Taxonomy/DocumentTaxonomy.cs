@@ -16,7 +16,7 @@ public class DocumentTaxonomy
     /// Gets or sets the data contract version.
     /// </summary>
     /// <value>The version of the taxonomy.</value>
-    [DefaultValue("1.1")] public string DataContractVersion { get; set; }
+    [DefaultValue(DocumentTaxonomyVersion.CurrentSchemaVersion)] public string DataContractVersion { get; set; }
 
     /// <summary>
     /// Gets the document types.
@@ -42,7 +42,7 @@ public class DocumentTaxonomy
     /// </summary>
     public DocumentTaxonomy()
     {
-        DataContractVersion = "1.1";
+        DataContractVersion = DocumentTaxonomyVersion.CurrentSchemaVersion;
     }
 
     /// <summary>

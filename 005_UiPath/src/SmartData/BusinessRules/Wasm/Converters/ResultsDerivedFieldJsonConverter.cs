@@ -37,7 +37,7 @@ internal class ResultsDerivedFieldJsonConverter : JsonConverter<ResultsDerivedFi
                 case nameof(ResultsDerivedField.FieldId):
                     fieldId = reader.GetString();
                     break;
-                case "Value":
+                case nameof(ResultsDerivedField.Value):
                     // A numeric Value, such as 42 or 1.5, is kept as its invariant text.
                     value = reader.TokenType == JsonTokenType.Number ? reader.GetDecimal().ToString(CultureInfo.InvariantCulture) : reader.GetString();
                     break;
