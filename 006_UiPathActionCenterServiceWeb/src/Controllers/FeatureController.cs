@@ -50,21 +50,16 @@ public class FeatureController : Controller
     /// </summary>
     private TokenClaimsDto GetTokenClaimsFromContext()
     {
-        var collectionFeatures = GetCollectionFeatures();
-
-        return collectionFeatures.Get<TokenClaimsDto>();
+        return GetCollectionFeatures().Get<TokenClaimsDto>();
     }
 
     private LocationServiceHeadersDto GetLocationServiceHeadersFromContext()
     {
-        var collectionFeatures = GetCollectionFeatures();
-
-        return collectionFeatures.Get<LocationServiceHeadersDto>();
+        return GetCollectionFeatures().Get<LocationServiceHeadersDto>();
     }
 
     private Microsoft.AspNetCore.Http.Features.IFeatureCollection GetCollectionFeatures()
     {
-        var collectionFeatures = ControllerContext.HttpContext.Features;
-        return collectionFeatures;
+        return ControllerContext.HttpContext.Features;
     }
 }

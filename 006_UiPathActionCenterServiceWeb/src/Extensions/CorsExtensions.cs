@@ -1,4 +1,3 @@
-using System.Linq;
 using Microsoft.AspNetCore.Cors.Infrastructure;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -17,7 +16,7 @@ namespace UiPath.ActionCenterService.Web.Extensions
 
             return services.AddCors(options =>
             {
-                options.AddDefaultPolicy(builder => builder.SetIsOriginAllowedToAllowWildcardSubdomains().WithOrigins(origins?.ToArray()).AllowAnyHeader().AllowAnyMethod().AllowCredentials());
+                options.AddDefaultPolicy(builder => builder.SetIsOriginAllowedToAllowWildcardSubdomains().WithOrigins(origins).AllowAnyHeader().AllowAnyMethod().AllowCredentials());
             });
         }
     }

@@ -32,10 +32,10 @@ namespace UiPath.ActionCenterService.Application.Providers.FeatureFlag
             var user = CreateLaunchDarklyUser(locationServiceHeaders, tokenClaims);
 
             // A null group name selects the features of every group.
-            var groupConfig = featureConfig.Select(gfc => gfc).Where(gfc => groupName == null ||
+            var groupConfig = featureConfig.Where(gfc => groupName == null ||
                 gfc.Value.GroupName.Equals(groupName, StringComparison.InvariantCultureIgnoreCase)).ToDictionary(gfc => gfc.Key, gfc => gfc.Value);
 
-            var launchDarklyFeatureStates = groupConfig.Select(gfc => gfc.Value.LaunchdarklySdkKey).Where(ldKey => !string.IsNullOrWhiteSpace(ldKey)).Distinct().Where(ldKey => !string.IsNullOrWhiteSpace(ldKey)).ToDictionary(ldKey => ldKey, ldKey => GetAllFlagsState(ldKey, user));
+            var launchDarklyFeatureStates = groupConfig.Select(gfc => gfc.Value.LaunchdarklySdkKey).Where(ldKey => !string.IsNullOrWhiteSpace(ldKey)).Distinct().ToDictionary(ldKey => ldKey, ldKey => GetAllFlagsState(ldKey, user));
 
 
 			foreach (var config in groupConfig) {

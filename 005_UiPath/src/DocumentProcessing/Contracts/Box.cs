@@ -141,9 +141,8 @@ public struct Box : IEquatable<Box>, IXmlSerializable
     public override bool Equals(object obj)
     {
         // Any non-Box, including null, is unequal.
-        if (obj is Box)
+        if (obj is Box that)
         {
-            var that = (Box)obj;
             return Equals(that);
         }
 

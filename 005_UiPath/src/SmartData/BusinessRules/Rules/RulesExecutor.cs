@@ -135,41 +135,36 @@ namespace UiPath.SmartData.BusinessRules.Rules
 
         IRuleExecutor CreateExecutor(string fieldId, Rule rule)
         {
-            IRuleExecutor _()
+            switch (rule.Type)
             {
-                switch (rule.Type)
-                {
-                    case RuleType.Mandatory:
-                        return new MandatoryRuleExecutor();
-                    case RuleType.Regex:
-                        return new RegexRuleExecutor(rule.Expression);
-                    case RuleType.StartsWith:
-                        return new StartsWithRuleExecutor(rule.Expression);
-                    case RuleType.EndsWith:
-                        return new EndsWithRuleExecutor(rule.Expression);
-                    case RuleType.Contains:
-                        return new ContainsRuleExecutor(rule.Expression);
-                    case RuleType.FixedLength:
-                        return new FixedLengthRuleExecutor(rule.Expression);
-                    case RuleType.IsEmail:
-                        return EmailRuleExecutor.Instance;
-                    case RuleType.IsNumeric:
-                        return new IsNumericRuleExecutor(rule.Expression);
-                    case RuleType.IsDate:
-                        return new IsDateExecutor();
-                    case RuleType.PossibleValues:
-                        return new SetRuleExecutor(rule.SetValues);
-                    case RuleType.Expression:
-                    case RuleType.TableExpression:
-                        // Both expression kinds compare the field against the right expression
-                        // with the configured operator.
-                        return new BooleanExpressionRuleExecutor(fieldId, rule.ComparisonOperator, rule.Expression);
-                    default:
-                        throw new NotImplementedException(rule.Type.ToString());
-                }
+                case RuleType.Mandatory:
+                    return new MandatoryRuleExecutor();
+                case RuleType.Regex:
+                    return new RegexRuleExecutor(rule.Expression);
+                case RuleType.StartsWith:
+                    return new StartsWithRuleExecutor(rule.Expression);
+                case RuleType.EndsWith:
+                    return new EndsWithRuleExecutor(rule.Expression);
+                case RuleType.Contains:
+                    return new ContainsRuleExecutor(rule.Expression);
+                case RuleType.FixedLength:
+                    return new FixedLengthRuleExecutor(rule.Expression);
+                case RuleType.IsEmail:
+                    return EmailRuleExecutor.Instance;
+                case RuleType.IsNumeric:
+                    return new IsNumericRuleExecutor(rule.Expression);
+                case RuleType.IsDate:
+                    return new IsDateExecutor();
+                case RuleType.PossibleValues:
+                    return new SetRuleExecutor(rule.SetValues);
+                case RuleType.Expression:
+                case RuleType.TableExpression:
+                    // Both expression kinds compare the field against the right expression
+                    // with the configured operator.
+                    return new BooleanExpressionRuleExecutor(fieldId, rule.ComparisonOperator, rule.Expression);
+                default:
+                    throw new NotImplementedException(rule.Type.ToString());
             }
-
-            return _();
         }
 
         #endregion
