@@ -3,8 +3,7 @@ namespace UiPath.ActionCenterService.Core.Dto.DU
     public class ValidatedDocumentTypePageRange
     {
         /// <summary>
-        /// The file lives outside the Core folder but declares the Core namespace, so callers
-        /// import it from Core. DocTypesBeforeValidation is one string, not an array.
+        /// DocTypesBeforeValidation is one string, not an array.
         /// </summary>
         public ValidatedDocumentTypePageRange(string documentTypeId, int firstPageIndex, int lastPageIndex, bool correctlyClassified, string docTypesBeforeValidation)
         {

@@ -63,9 +63,8 @@ namespace UiPath.ActionCenterService.Core
         public const string AccountIdHeader = "X-UiPath-Internal-AccountId";
         public const string TenantIdHeader = "X-UiPath-Internal-TenantId";
         /// <summary>
-        /// Uses an upper-case prefix unlike the other internal headers. HTTP header names are
-        /// case-insensitive, so it still matches UiPathHeaderStartsWith only when compared without
-        /// regard to case.
+        /// Uses the upper-case prefix, unlike the other internal headers, so it matches
+        /// UiPathHeaderStartsWith as written.
         /// </summary>
         public const string OrganizationUnitIdHeader = "X-UIPATH-OrganizationUnitId";
         public const string ServiceNameHeader = "X-UiPath-Internal-ServiceType";
